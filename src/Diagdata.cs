@@ -34,6 +34,7 @@ namespace Diagdata
             internal static extern int SetScrollPos(IntPtr hWnd, int msg, int nPos, bool bRedraw);
             [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
             internal static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lparam);
+            internal const int WM_VSCROLL = 0x0115, SB_LINEUP = 0, SB_LINEDOWN = 1;
         }
 
         private enum tagAction
@@ -72,8 +73,8 @@ namespace Diagdata
         private XMLFilemanager mTagManager;
         protected static ResourceManager _resMgr = new ResourceManager("Diagdata.Res.Translate", Assembly.GetExecutingAssembly());
         private System.ComponentModel.ComponentResourceManager mRes;
-        private FileReader.ReadMode mReadMode = FileReader.ReadMode.READ_DIAGDATA;
-        private FileReader.ReadMode mActReadMode = FileReader.ReadMode.READ_DIAGDATA;
+        private FileReader.ReadMode mReadMode = FileReader.ReadMode.DEFAULT;
+        private FileReader.ReadMode mActReadMode = FileReader.ReadMode.DEFAULT;
 
         private bool mClose;
 
@@ -941,7 +942,7 @@ namespace Diagdata
             Window.Show();
             Window.SuspendLayout();
 
-            mFileReader.fillCycleTable(ref table, RowDict, ref header, numberOfChannels);
+            mFileReader.fillAutoTestFktTable(ref table, RowDict, ref header, numberOfChannels);
 
             Window.ResumeLayout();
             Window.BringToFront();
@@ -1153,7 +1154,7 @@ namespace Diagdata
             // without a window.
             switch ((selNode as IndexTreeNode).EntryType)
             {
-                case IndexTreeNode.NodeEntry.FktBlockTable:
+                case IndexTreeNode.NodeEntry.BahnFktBlockTable:
                 case IndexTreeNode.NodeEntry.IpoFktBlockTable:
                 case IndexTreeNode.NodeEntry.DecFktBlockTable:
                 case IndexTreeNode.NodeEntry.BavFktBlockTable:
@@ -2034,7 +2035,7 @@ namespace Diagdata
 
             // Stored bookmarks are loaded only for a plain dump read, never for the combined or
             // tag-inspect modes.
-            if(readMode == FileReader.ReadMode.READ_DIAGDATA)
+            if(readMode == FileReader.ReadMode.DEFAULT)
             {
             _TreeView4.BeginUpdate();
             mTagManager.LoadTagsFromFile(readFileName);
@@ -2243,7 +2244,7 @@ namespace Diagdata
 
             // Nodes of the global V.E. variables open the overview dialog instead of jumping into
             // the text.
-            if (node.galvoTixLobaleVEVarNode)
+            if (node.isGLobaleVEVarNode)
             {
                 OpenVEVariableDialog();
                 return;
@@ -3538,8 +3539,8 @@ namespace Diagdata
                     _openFktBlockMoveTableToolStripMenuItem.Visible = contextItem;
                     // The comparison of all function blocks applies only to combined files, not to
                     // a plain dump.
-                    _openCompAllFktBlocksTable.Enabled = contextItem && mActReadMode != FileReader.ReadMode.READ_DIAGDATA;
-                    _openCompAllFktBlocksTable.Visible = contextItem && mActReadMode != FileReader.ReadMode.READ_DIAGDATA;
+                    _openCompAllFktBlocksTable.Enabled = contextItem && mActReadMode != FileReader.ReadMode.DEFAULT;
+                    _openCompAllFktBlocksTable.Visible = contextItem && mActReadMode != FileReader.ReadMode.DEFAULT;
 
                     // menü f
                     _compToolStripMenuItem.Enabled = (indexNode.Position != -1 || indexNode.BaseFileName != "");

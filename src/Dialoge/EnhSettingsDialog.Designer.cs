@@ -40,7 +40,7 @@ namespace Diagdata.Dialoge
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Diagdata.Dialoge.EnhSettingsDialog));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EnhSettingsDialog));
             this._treeView = new System.Windows.Forms.TreeView();
             this._tabControl = new System.Windows.Forms.TabControl();
             this._tabPage4 = new System.Windows.Forms.TabPage();

@@ -1,4 +1,5 @@
 using System;
+using NativeMethods = Diagdata.Diagdata.NativeMethods;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;

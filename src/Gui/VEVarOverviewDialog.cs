@@ -7,7 +7,7 @@ using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 using Diagdata.Model;
-using Diagdata.Model.FileReader;
+using static Diagdata.Model.FileReader;
 
 namespace Diagdata.Gui
 {

@@ -769,4 +769,24 @@ namespace HiddenCbTreeView
             : base(serializationInfo, context)
         { }
     }
+
+    /// <summary>
+    /// Tree view with check boxes in which only some nodes can be checked: nodes of type
+    /// HiddenCheckBoxTreeNode have no check box, all other nodes (e.g. FilterTreeNode) keep theirs.
+    /// Hiding the box image needs a Windows tree-view message; here such nodes only refuse the check.
+    /// </summary>
+    public class MixedCheckBoxesTreeView : TreeView
+    {
+        public MixedCheckBoxesTreeView()
+        {
+            CheckBoxes = true;
+        }
+
+        protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+        {
+            if (e.Node is HiddenCheckBoxTreeNode)
+                e.Cancel = true;
+            base.OnBeforeCheck(e);
+        }
+    }
 }

@@ -1171,7 +1171,7 @@ namespace Diagdata.Model
                 foreach (BlockCountTrace traceContent in _BlockCountTraceList[time])
                 {
                     if (traceContent.Channel == fktBloc.Channel &&
-                        traceContent.mType == BlockCountTrace.TraceType.DecStartBlock &&
+                        traceContent.mType == BlockCountTrace.BlockCountEnum.DEC &&
                         traceContent.mBlockCount == fktBloc.mBlockCount &&
                         time > fktBloc.Time - 20000) //sicher ist sicher
                     {

@@ -74,7 +74,7 @@ namespace Diagdata.Model
 			}
 			// 280017 Zustandsaenderung fuer Achsen
 			foreach (var aa in _iAchsNrArray.Keys) {
-				foreach (var ain in _iAchsNrArray[aa].linkedTo) {
+				foreach (AxisLinkInfo ain in _iAchsNrArray[aa].linkedTo) {
 					if (ain.mType == AxisLinkInfo.SubType.suspend_axis_data) {
 						tai.Add(ain);
 					}

@@ -2,8 +2,6 @@ using System;
 using System.IO.Compression ;
 using System.Linq;
 using System.Windows.Forms;
-using Diagdata.Common;
-using Diagdata.Common.Attributes;
 
 namespace Diagdata.Model
 {

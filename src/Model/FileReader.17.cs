@@ -1,4 +1,3 @@
-using Diagdata.Preferences;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,8 +7,6 @@ using System.Linq;
 using System.Security;
 using System.Windows.Forms;
 using System.Data;
-using Diagdata.Preferences.Const;
-using static Diagdata.Model.PrintOutDataEventArgs;
 using System.Linq.Expressions;
 using System.Data.Common;
 using System.Resources;
@@ -671,7 +668,8 @@ namespace Diagdata.Model
         {
             RNTYPE_CHANNEL,
             RNTYPE_AXIS,
-            RNTYPE_OTHER
+            RNTYPE_OTHER,
+            RNTYPE_NONE
         }
 
         public enum HLI_CU_Type

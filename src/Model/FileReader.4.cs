@@ -7,7 +7,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
-using Diagdata.LogViewSettings.ColConfig;
 
 namespace Diagdata.Model
 {
@@ -183,12 +182,12 @@ namespace Diagdata.Model
             bool IsOriginalFile = false;
             int plc_block_no = 1;
 
-            if (nodeEntry == IndexTreeNode.NodeEntry.CH_FunctionBlockOrg ||
-           nodeEntry == IndexTreeNode.NodeEntry.CH_FunctionBlockOrgCTRL ||
-           nodeEntry == IndexTreeNode.NodeEntry.FunctionBlockOrg ||
-           nodeEntry == IndexTreeNode.NodeEntry.FunctionBlockOrgCTRL ||
-           nodeEntry == IndexTreeNode.NodeEntry.CH_FunctionBlockCTRLPTP ||
-           nodeEntry == IndexTreeNode.NodeEntry.FunctionBlockCTRLPTP)
+            if (nodeEntry == IndexTreeNode.NodeEntry.BahnFktBlockTable ||
+           nodeEntry == IndexTreeNode.NodeEntry.DecFktBlockTable ||
+           nodeEntry == IndexTreeNode.NodeEntry.BavFktBlockTable ||
+           nodeEntry == IndexTreeNode.NodeEntry.FwdFktBlockTable ||
+           nodeEntry == IndexTreeNode.NodeEntry.BwdFktBlockTable ||
+           nodeEntry == IndexTreeNode.NodeEntry.IpoFktBlockTable)
             {
                 original_filename = getOriginalFileName(pattern);
                 IsOriginalFile = true;

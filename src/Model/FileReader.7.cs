@@ -717,8 +717,8 @@ namespace Diagdata.Model
 		{
 			switch (_fileOpenMode)
 			{
-				case ReadMode.FKTBLOCK_TABLE:
-				case ReadMode.SPINDELFKTBLOCK_TABLE:
+				case ReadMode.FKT_EXTENSION:
+				case ReadMode.AUTOTEST_EXTENSION:
 					{
 						RemoveAllEmptyTreeNodes(treeView.Nodes);
 						ExpandNodesToLevel(treeView.Nodes, 3);

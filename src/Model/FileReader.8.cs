@@ -6,7 +6,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Drawing;
-using Diagdata.View;
 using Diagdata.Properties;
 
 namespace Diagdata.Model
@@ -634,7 +633,7 @@ namespace Diagdata.Model
                 {
                     // Only decoder events whose text contains "Decoder abort start" are taken from
                     // the block-count traces; other decoder entries are left out of the context.
-                    if (tempTrace2.mType == BlockCountTrace.TraceType.DecoderEvent && -1 != tempTrace2.DefaultText.IndexOf("Decoder abort start"))
+                    if (tempTrace2.mType == BlockCountTrace.BlockCountEnum.DEC && -1 != tempTrace2.DefaultText.IndexOf("Decoder abort start"))
                     {
                         helpList.Add(tempTrace2);
                     }

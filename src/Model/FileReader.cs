@@ -14,7 +14,7 @@ namespace Diagdata.Model
         /// <summary>
         /// Enumeration is the same for the mask byte and the status byte
         /// </summary>
-        public enum BFStatus : byte
+        public enum BFFilterStatus : byte
         {
             /// <summary>
             /// no information available, most probably this window is not used for binffer filters
@@ -35,8 +35,8 @@ namespace Diagdata.Model
         }
 
         /// <summary>
-        /// One status entry per window of each unit class, using the same BFStatus values for both
-        /// the mask byte and the status byte.
+        /// Wait-state table of the decoder: one BFStatus entry (flag, wait class, English and
+        /// German text) per wait state (FileReader.2.cs).
         /// </summary>
         private BFStatus[] _DecoderStatus;
         /// <summary>
@@ -58,19 +58,19 @@ namespace Diagdata.Model
         private BFStatus[] _SpindelStatus;
 
         //--- Class Filter
-        internal class Filter
+        internal class BFFilter
         {
             /// <summary>
             /// Constructor
             /// </summary>
             /// <param name="FilterStatus">internal filter status</param>
             /// <param name="HmiIndex">index in the HMI array</param>
-            internal Filter(BFStatus FilterStatus, int HmiIndex) { _FilterStatus = FilterStatus; _CorrZipIndex = HmiIndex; }
+            internal BFFilter(BFFilterStatus FilterStatus, int HmiIndex) { _FilterStatus = FilterStatus; _CorrZipIndex = HmiIndex; }
 
             /// <summary>
             /// Internal FilterStatus (Visible, Filtered, Inactive or Illegal)
             /// </summary>
-            internal BFStatus _FilterStatus;
+            internal BFFilterStatus _FilterStatus;
             /// <summary>
             /// Corresponds to the HMI window number
             /// </summary>

@@ -98,7 +98,7 @@ namespace Diagdata.Model
                         else if (CUtype == IndexTreeNode.NodeEntry.CUAxisToIpoTable
                                  || CUtype == IndexTreeNode.NodeEntry.CUAxisToLRTable)
                         {
-                            cuNameLine += AxisOrSpindleName(LogAxisNumberForIndex(k));
+                            cuNameLine += AxisOrSpindleName(logAxisNumber(k));
                         }
                     }
 

@@ -51,19 +51,19 @@ namespace Diagdata.Model
                     // field already held, because nothing is reset here.
                     try
                     {
-                        _iKanaele = readNumberOf("Channels");
+                        _iKanaele = readNumberOf("Channels", 0);
                     }
                     catch { }
 
                     try
                     {
-                        _iAchsen = readNumberOf("Axes lists");
+                        _iAchsen = readNumberOf("Axes lists", 0);
                     }
                     catch { }
 
                     try
                     {
-                        _iSpindeln = readNumberOf("Spindle");
+                        _iSpindeln = readNumberOf("Spindle", 0);
                     }
                     catch { }
                     // The version check runs only in DEFAULT and INSPECT_TAGS mode, after all

@@ -25,7 +25,7 @@ namespace Diagdata.Model
         /// Any missing or malformed line, or any parse exception, leaves hasBaseTime false and this
         /// instance not registered as the singleton, so raw ticks are printed.
         /// </summary>
-        public TimeBase(Diagdata.Model.FileReader reader)
+        public TimeBase(FileReader reader)
         {
 
             hasBaseTime = false;
