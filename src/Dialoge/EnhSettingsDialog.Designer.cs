@@ -647,7 +647,7 @@ namespace Diagdata.Dialoge
             return s;
         }
 
-        protected static System.Resources.ResourceManager _resMgr = null;
+        protected static System.Resources.ResourceManager _resMgr = new System.Resources.ResourceManager("Diagdata.Res.Translate", System.Reflection.Assembly.GetExecutingAssembly());
 
         private readonly Settings mSettings;
 

@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Diagdata.Dialoge;
+using Diagdata.Gui;
+using Xunit;
+
+namespace Diagdata.Tests
+{
+    /// <summary>
+    /// The settings dialog, the V.E. overview and the column template manager, each built and
+    /// driven the way the main window and the table windows do, with the German (neutral) texts.
+    /// </summary>
+    public class DialogTests1 : IDisposable
+    {
+        readonly CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
+
+        public DialogTests1()
+        {
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("de");
+        }
+
+        public void Dispose()
+        {
+            Thread.CurrentThread.CurrentUICulture = _uiCulture;
+        }
+
+        /// <summary>
+        /// Answers the next modal window the code opens (a file dialog or a message box) from a timer
+        /// that ticks inside its message loop.
+        /// </summary>
+        static void OnNextModal(Action<Form> answer)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (modal == null) return;
+                timer.Stop();
+                timer.Dispose();
+                answer(modal);
+            };
+            timer.Start();
+        }
+
+        /// <summary>types the path into the file dialog's name box and presses its Open / Save button</summary>
+        static void AnswerFileDialog(string path)
+        {
+            OnNextModal(dlg =>
+            {
+                Control[] all = Flatten(dlg).ToArray();
+                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)dlg.AcceptButton).PerformClick();
+            });
+        }
+
+        static IEnumerable<Control> Flatten(Control c) =>
+            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Flatten(x)));
+
+        [Fact]
+        public void SettingsDialogReadsBackAnEditedPasswordRow()
+        {
+            var settings = new Settings();
+            // the main window sets the filter text from the registry at start (Diagdata.cs:240)
+            settings.FunctionBlockFilter.FctBFilterString = "";
+            settings.PwTokens.Add(new Settings.PwToken { channel = 2, fileExtension = "ipo", passwordCustomer = "alt" });
+
+            using (var dlg = new EnhSettingsDialog(settings))
+            {
+                DataGridView grid = TestUtil.Get<DataGridView>(dlg, "_tp2GridView");
+                var table = (DataTable)grid.DataSource;
+                Assert.Equal(new[] { "Kanal", "Dateiendung", "Passwort", "hiddenPublicKey1", "hiddenPublicKey2", "hiddenTraceCode" },
+                    table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Equal(new[] { true, true, true, false, false, false }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.Visible));
+
+                table.Rows[0]["Passwort"] = "neu";
+                Settings.PwToken token = Assert.Single(dlg.GetSettings().PwTokens);
+                Assert.Equal(2, token.channel);
+                Assert.Equal("ipo", token.fileExtension);
+                Assert.Equal("neu", token.passwordCustomer);
+            }
+        }
+
+        [Fact]
+        public void SettingsDialogOkWithoutBothFileParametersAsksForThem()
+        {
+            using (var dlg = new EnhSettingsDialog(new Settings()))
+            {
+                dlg.CompareProgPath = "/usr/bin/diff";
+                dlg.CompareCmdLine = "%1";
+                string caption = null;
+                OnNextModal(box => { caption = box.Text; box.Close(); });
+                dlg.Show();
+                TestUtil.Call(dlg, "main_OnSaveClose", dlg, EventArgs.Empty);
+                Assert.Equal("Falsche Programmparameter", caption);
+                Assert.True(dlg.Visible);
+            }
+        }
+
+        [Fact]
+        public void VEOverviewTogglesBetweenNameAndAddressOrder()
+        {
+            TestUtil.Opened o = TestUtil.Open(TestUtil.Dump("dlgF_ve.txt"));
+            o.Reader.AnalyseGlobalVeVariables();
+
+            using (var dlg = new VEVarOverviewDialog())
+            {
+                dlg.OnProgressUpdate += (s, e) => { };
+                dlg.InitDialog(null, ref o.Reader.mVEData, o.Reader.mChannelIndexTable);
+                DataGridView top = TestUtil.Get<DataGridView>(dlg, "DataGridViewTop");
+                Button sortBy = TestUtil.Get<Button>(dlg, "ButtonSortBy");
+                Func<string[]> secondColumn = () => top.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()).ToArray();
+
+                Assert.Equal("Nach Adresse sortieren", sortBy.Text);
+                Assert.Equal(new[] { "V.E.A", "V.E.B" }, secondColumn());
+
+                TestUtil.Call(dlg, "OnButton_SortBy_Click", sortBy, EventArgs.Empty);
+                Assert.Equal("Nach Name sortieren", sortBy.Text);
+                Assert.Equal(new[] { "0x10", "0x20" }, secondColumn());
+                Assert.Equal("V.E.A", top.Rows[0].Cells["Channel1"].Value);
+
+                TestUtil.Call(dlg, "OnButton_SortBy_Click", sortBy, EventArgs.Empty);
+                Assert.Equal("Nach Adresse sortieren", sortBy.Text);
+                Assert.Equal(new[] { "V.E.A", "V.E.B" }, secondColumn());
+            }
+        }
+
+        [Fact]
+        public void GridProfileSavedFromOneDialogLoadsIntoTheNext()
+        {
+            // the main window's reader sets the translation manager FileReader.GetTranslatedString reads
+            new Model.FileReader(IntPtr.Size == 8);
+            var table = new DataTable();
+            table.Columns.Add("cycle");
+            table.Columns.Add("time_stamp");
+            table.Columns.Add("x");
+            string file = Path.Combine(TestUtil.TempDir(), "test.cycle.grid.profile");
+
+            using (var window = new DataGridDialog(null, DataGridDialog.TableType.CYCLE_TABLE) { Table = table })
+            {
+                DataGridViewColumnCollection columns = TestUtil.Get<DataGridView>(window, "_dataGridView").Columns;
+                var unused = new List<string>();
+                using (var dlg = new GridProfilDialog(columns, ref unused, DataGridDialog.TableType.CYCLE_TABLE))
+                {
+                    TreeView set = TestUtil.Get<TreeView>(dlg, "_columnsTreeViewSet");
+                    set.Nodes[1].Checked = false;
+                    AnswerFileDialog(file);
+                    TestUtil.Call(dlg, "OnBtnClick_StoreProfile", dlg, EventArgs.Empty);
+                }
+                Assert.True(File.Exists(file));
+
+                var selected = new List<string>();
+                using (var dlg = new GridProfilDialog(columns, ref selected, DataGridDialog.TableType.CYCLE_TABLE))
+                {
+                    AnswerFileDialog(file);
+                    TestUtil.Call(dlg, "OnBtnClick_OpenProfile", dlg, EventArgs.Empty);
+                    TestUtil.Call(dlg, "OnBtnClick_CopyProfile", dlg, EventArgs.Empty);
+                    TestUtil.Call(dlg, "OnBtnClick_CommitColumns", dlg, EventArgs.Empty);
+                }
+                Assert.Equal(new[] { "cycle", "x" }, selected);
+            }
+        }
+    }
+}
