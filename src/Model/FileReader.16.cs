@@ -917,6 +917,257 @@ namespace Diagdata.Model
             }
         }
 
+        /// <summary>
+        /// Liest die Trace-Zeilen aller Blöcke eines Tags: je Zeile ein Eintrag mit Tick und Text
+        /// </summary>
+        private void scanTraceLines(string tagPattern, Action<int, long, string> addEntry)
+        {
+            var tagRef = -1;
+            var tagInfo = new TagInfo();
+            var endIndex = -1;
+            int startIndex;
+            while ((startIndex = findNextIndexInTagList(tagPattern, ref tagRef, ref tagInfo, ref endIndex)) != -1)
+            {
+                // The last block of the dump has no following tag and runs to the end of the text,
+                // as in findStartAndEndIndex.
+                if (endIndex == -1)
+                    endIndex = _sTextEdit.Length;
+                // p follows the start of each line in the dump text, so each entry points back to
+                // its line. Empty lines are kept by the split, so p stays in step with the text.
+                var p = startIndex;
+                foreach (var line in _sTextEdit.Substring(startIndex, endIndex - startIndex).Split(SEP_Ln))
+                {
+                    // The tick is the first word, the rest of the line is the text.
+                    var words = line.Trim().Split(SEP_Blank, 2, StringSplitOptions.RemoveEmptyEntries);
+                    // Only lines that start with a digit are entries; the tag line and headings are
+                    // skipped.
+                    if (words.Length != 0 && char.IsDigit(words[0][0]))
+                    {
+                        try
+                        {
+                            addEntry(p, long.Parse(words[0]), words.Length > 1 ? words[1].Trim() : "");
+                        }
+                        catch { } // parse error: only this line is skipped
+                    }
+                    p += line.Length + 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Liest die LogHistory eines BF (Decoder, BAVO, BAHN, CHANNEL, AXV, LR)
+        /// </summary>
+        private void AnalyseLogHistory(string tagPattern, string bfClassName, int channel)
+        {
+            var first = true;
+            scanTraceLines(tagPattern, (position, time, text) =>
+            {
+                // Channel entries get their own type: AnalyseAxesUsage reads SUSPEND and
+                // UNSUSPEND from them.
+                if (bfClassName == "CHANNEL")
+                {
+                    _BFHistoryTrace.Add(new BFChannelHistory(time, position, ref first, channel, text, bfClassName));
+                }
+                else
+                {
+                    _BFHistoryTrace.Add(new BFHistory(time, position, ref first, channel, text, bfClassName));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Liest die BAHN LogHistory der Kanäle
+        /// </summary>
+        private void AnalyseBahnHistory()
+        {
+            for (int i_kanal = 1; i_kanal <= _iKanaele; ++i_kanal)
+            {
+                var channelNr = mChannelIndexTable[i_kanal];
+                var first = true;
+                scanTraceLines("BAHNLogging#B#" + channelNr + "#", (position, time, text) =>
+                    _BahnTrace.Add(new BahnTrace(BahnTrace.BahnTraceType.LogHistory, time, position, ref first, channelNr, text)));
+            }
+        }
+
+        /// <summary>
+        /// Liest die Sync+Lift Änderungen der Kanäle
+        /// </summary>
+        private void AnalyseLiftProtocol()
+        {
+            for (int i_kanal = 1; i_kanal <= _iKanaele; ++i_kanal)
+            {
+                var channelNr = mChannelIndexTable[i_kanal];
+                var first = true;
+                scanTraceLines("BAHNSyncChange#B#" + channelNr + "#", (position, time, text) =>
+                    _BahnTrace.Add(new BahnTrace(BahnTrace.BahnTraceType.LiftSync, time, position, ref first, channelNr, text)));
+            }
+        }
+
+        private void ShowBahnTrace(TreeNodeCollection nodecollTV_1, Int32 i_kanal)
+        {
+            // Log entries and lift changes of the channel are listed together in time order;
+            // entries with equal time keep the order in which they were read.
+            foreach (var trace in _BahnTrace.Where(trace => trace.Channel == i_kanal).OrderBy(trace => trace.Time))
+            {
+                var temp = new IndexTreeNode(trace.LocalDefaultText, true)
+                {
+                    Position = trace.Index
+                };
+                nodecollTV_1.addTreeNode(temp);
+            }
+        }
+
+        /// <summary>
+        /// Liest die MCM Transitionen der Kanäle
+        /// </summary>
+        private void AnalyseMCMEntries()
+        {
+            for (int i_kanal = 1; i_kanal <= _iKanaele; ++i_kanal)
+            {
+                var channelNr = mChannelIndexTable[i_kanal];
+                var first = true;
+                scanTraceLines("MCMHistory#B#" + channelNr + "#", (position, time, text) =>
+                {
+                    // Active mode and state, then the new mode and state; the rest of the line is
+                    // the parameter, empty when the line has none. A line with fewer than four
+                    // words throws here and is skipped.
+                    var words = text.Split(SEP_Blank, 5, StringSplitOptions.RemoveEmptyEntries);
+                    var activeMode = words[0];
+                    var activeState = words[1];
+                    var mode = words[2];
+                    var state = words[3];
+                    _MCMTrace.Add(new MCMHistory(time, position, ref first)
+                    {
+                        mChannel = channelNr,
+                        mActiveMode = activeMode,
+                        mActiveState = activeState,
+                        mMode = mode,
+                        mState = state,
+                        mParameter = words.Length > 4 ? words[4].Trim() : ""
+                    });
+                });
+            }
+        }
+
+        private void ShowMCMEntries(TreeNodeCollection nodecollTV_1, Int32 i_kanal)
+        {
+            foreach (var trace in _MCMTrace)
+            {
+                if (trace.mChannel == i_kanal)
+                {
+                    var temp = new IndexTreeNode(trace.LocalDefaultText, true)
+                    {
+                        Position = trace.Index
+                    };
+                    nodecollTV_1.addTreeNode(temp);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Liest den Meldungspuffer der CNC und zeigt die Meldungen an
+        /// </summary>
+        private void ShowCNCMessages(TreeNodeCollection nodecollTV_1)
+        {
+            var first = true;
+            scanTraceLines("MsgBuffer#B#", (position, time, text) =>
+            {
+                // Channel, syn flag (1 synchronous, 0 from the SDA), message number, then the
+                // message text.
+                var words = text.Split(SEP_Blank, 4, StringSplitOptions.RemoveEmptyEntries);
+                var channel = int.Parse(words[0]);
+                var syn = int.Parse(words[1]) != 0;
+                var number = int.Parse(words[2]);
+                var msg = new MSG_Trace(time, position, ref first)
+                {
+                    channel = channel,
+                    syn = syn,
+                    number = number,
+                    message = words.Length > 3 ? words[3].Trim() : ""
+                };
+                _MsgTrace.Add(msg);
+                var temp = new IndexTreeNode(msg.DefaultText, true)
+                {
+                    Position = msg.Index
+                };
+                nodecollTV_1.addTreeNode(temp);
+            });
+        }
+
+        /// <summary>
+        /// Zeigt den Trace der VI Variablen an
+        /// </summary>
+        private void ShowVIEntries(TreeNodeCollection nodecollTV_1)
+        {
+            scanTraceLines("VIVariableTrace#B#", (position, time, text) =>
+            {
+                var temp = new IndexTreeNode(TimeBase.Singleton.asTimeStamp(time) + " " + text, true)
+                {
+                    Position = position
+                };
+                nodecollTV_1.addTreeNode(temp);
+            });
+        }
+
+        /// <summary>
+        /// Zeitstempel der Abstandsregelung
+        /// </summary>
+        private void AnalyseDistanceControl()
+        {
+            // One event per line that starts with a tick.
+            MatchInTag("(?m)^ *[0-9][^\n]*", "BahnDistCtrl#B#", new MatchFunctionWithTagInfo(scanMatch_DistanceControl), LRTimeStamp.TimeStampEnum.LR_dist_ctrl);
+        }
+
+        private void scanMatch_DistanceControl(string matchString, int captureIndex, LRTimeStamp.TimeStampEnum eventType, TagInfo retVal)
+        {
+            try
+            {
+                var words = matchString.Trim().Split(SEP_Blank, 2, StringSplitOptions.RemoveEmptyEntries);
+                var time = long.Parse(words[0]);
+                // A zero time is treated as not recorded and skipped.
+                if (time == 0)
+                    return;
+                // The tag carries the channel in P1 and the logical axis in P2, as the BAHN axis
+                // offsets do.
+                _TimeStampList.Add(new LRTimeStamp(captureIndex, retVal.P2, time, eventType, words.Length > 1 ? words[1].Trim() : ""));
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// Entfernt von unten her alle Knoten ohne Textposition und ohne Unterknoten
+        /// </summary>
+        private void RemoveAllEmptyTreeNodes(TreeNodeCollection nodecollTV_1)
+        {
+            // Backwards, so removing a node does not shift the ones still to be visited; the
+            // children go first, so a folder that becomes empty is removed as well.
+            for (int i = nodecollTV_1.Count - 1; i >= 0; i--)
+            {
+                RemoveAllEmptyTreeNodes(nodecollTV_1[i].Nodes);
+                var node = nodecollTV_1[i] as IndexTreeNode;
+                if (node != null && node.Position == -1 && node.Nodes.Count == 0)
+                {
+                    nodecollTV_1.RemoveAt(i);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Klappt die Knoten bis zur Ebene level auf
+        /// </summary>
+        private void ExpandNodesToLevel(TreeNodeCollection nodecollTV_1, int level)
+        {
+            if (level == 0)
+                return;
+            foreach (TreeNode node in nodecollTV_1)
+            {
+                node.Expand();
+                ExpandNodesToLevel(node.Nodes, level - 1);
+            }
+        }
+
 
         private void TreeAttrib_BAHNDiagData(IndexTreeNode treeNode, object[] parameter)
         {
