@@ -263,6 +263,92 @@ namespace Diagdata.Model
         }
 
 
+        /// <summary>
+        /// Scans the error messages of the ErrorList blocks; P1 of a block is the channel the messages
+        /// were output to, a P2 of 1 marks the start-up list
+        /// </summary>
+        void AnalyseNewErrorInfo()
+        {
+            if (_pRitchTextBox == null)
+                return;
+
+            int tagRef = -1;
+            int endIndex = -1;
+            TagInfo info = new TagInfo();
+
+            bool dummy = true;
+
+            try
+            {
+                while (true)
+                {
+                    int dump = findNextIndexInTagList("ErrorList#B#", ref tagRef, ref info, ref endIndex);
+                    if (dump == -1)
+                        break;
+
+                    // The last block runs to the end of the text.
+                    if (endIndex == -1)
+                        endIndex = _sTextEdit.Length;
+
+                    String erroffsetText;
+                    // As in the old format the "@" form is tried first, here within the block.
+                    if (-1 != _sTextEdit.IndexOf("@ERRTXT:  ", dump, endIndex - dump))
+                    {
+                        erroffsetText = "@ERRTXT:  ";
+                    }
+                    else if (-1 != _sTextEdit.IndexOf("ERRTXT:  ", dump, endIndex - dump))
+                    {
+                        erroffsetText = "ERRTXT:  ";
+                    }
+                    else
+                        erroffsetText = "";
+
+                    // Read error info
+                    while (true)
+                    {
+                        // Each entry starts at its "Cycle:" timestamp. The next search starts behind
+                        // it, so a broken entry is skipped and the rest of the block is still read.
+                        int entryIndex = _sTextEdit.IndexOf("Cycle:", dump, endIndex - dump);
+                        if (entryIndex == -1)
+                            break;
+                        dump = entryIndex + "Cycle:".Length;
+
+                        try
+                        {
+                            int fileIndex;
+                            long time = readNumberInt64("Cycle:", entryIndex, out fileIndex);
+
+                            // The message text sits two lines below the line of the timestamp.
+                            int lineNr = _pRitchTextBox.GetLineFromCharIndex(fileIndex) + 2;
+                            int id      = readNumberOf("Fehler-ID   :", fileIndex, out fileIndex);
+                            int channel = readNumberOf("Kanal-ID   : ", fileIndex, out fileIndex);
+
+                            // Skips the ERRTXT prefix at the start of the message line.
+                            int idx = _pRitchTextBox.GetFirstCharIndexFromLine(lineNr) + erroffsetText.Length;
+                            int nextLine = _pRitchTextBox.GetFirstCharIndexFromLine(lineNr+1) - 1;
+                            // An empty or shorter-than-prefix message line skips the entry.
+                            if (idx > nextLine)
+                                continue;
+
+                            BFErrorAttribute aBFErrorAttribute = new BFErrorAttribute(ref dummy);
+                            aBFErrorAttribute.Time     = time;
+                            aBFErrorAttribute.mID      = id;
+                            aBFErrorAttribute.Channel  = channel;
+                            aBFErrorAttribute.mSendID  = info.P1;
+                            aBFErrorAttribute.mStartup = (info.P2 == 1);
+                            aBFErrorAttribute.Text     = _sTextEdit.Substring(idx, nextLine - idx);
+                            aBFErrorAttribute.Index    = idx;
+
+                            aBFErrorAttribute.addToTimeStampList(_ErrorTimestampLists);
+                        }
+                        catch {}
+                    }
+                }
+            }
+            catch {}
+        }
+
+
         void o_scanSpindelInfo()
         {
 			String detectText;
@@ -362,6 +448,83 @@ namespace Diagdata.Model
 			catch {}
         }
 
+        /// <summary>
+        /// Takes the logical spindle numbers from the SpindleData tags: P1 is the spindle index, P2 the
+        /// logical spindle number
+        /// </summary>
+        void AnalyseNewSpindelInfo()
+        {
+            int tagRef = -1;
+            int endIndex = -1;
+            TagInfo info = new TagInfo();
+
+            try
+            {
+                // An index outside the spindle count ends the scan, as a failed read does in the old
+                // format.
+                while (-1 != findNextIndexInTagList("SpindleData#B#", ref tagRef, ref info, ref endIndex))
+                {
+                    _iLogSpdlNrArray[info.P1] = info.P2;
+                }
+            }
+            catch {}
+        }
+
+        /// <summary>
+        /// Reads the spindle entries starting with searchText between startIndex and endIndex into the
+        /// PLCopen spindle trace: commands (input) or acknowledges (output)
+        /// </summary>
+        void o_scanSpindleEntries(int logNr, String searchText, int startIndex, int endIndex, bool input)
+        {
+            // -1 means the entries were not found.
+            if (startIndex == -1)
+                return;
+
+            bool first_time = true;
+            int dump = startIndex;
+
+            // Each entry is one line, starting with searchText.
+            while (true)
+            {
+                dump = _sTextEdit.IndexOf(searchText, dump);
+                if (dump == -1 || dump >= endIndex)
+                    break;
+
+                String entry = readStringBehindOfUntilEOL(searchText, dump, endIndex - dump);
+                try
+                {
+                    PLCopenSpindelTrace plc_open = new PLCopenSpindelTrace(ref first_time)
+                    {
+                        mJobId = -1,
+                        mSatzNr = -1,
+                        Index = dump,
+                        mSpindel = logNr,
+                        mInput = input,
+                        mSearchstring = searchText + entry,
+                        mDecorator = input ? "-> " : "<- ",
+                        Time = readNumberInt64("Time Stamp", ref entry),
+                        mSatztyp = readSatzTypOfFktSatz(ref entry)
+                    };
+
+                    // Only "Satz: " and "Acknowledge: " entries begin with a block number;
+                    // "akt_satz:" and "satz_retten:" keep -1.
+                    String[] tokens = entry.Split(SEP_Blank, StringSplitOptions.RemoveEmptyEntries);
+                    int satzNr;
+                    if (tokens.Length > 0 && int.TryParse(tokens[0], out satzNr))
+                        plc_open.mSatzNr = satzNr;
+
+                    // mJobId stays -1 when the entry has no job number.
+                    if (-1 != entry.IndexOf("Job-Nr. "))
+                        plc_open.mJobId = readNumberOf("Job-Nr. ", ref entry);
+
+                    _PLCopenSpindleCmdTrace.Add(plc_open);
+                }
+                catch {}
+
+                dump += searchText.Length;
+            }
+        }
+
 		/// <summary>
 		/// Reads the attributes of all axes and links gantry masters to their slaves
 		/// </summary>
@@ -417,6 +580,96 @@ namespace Diagdata.Model
 		}
              
          
+		/// <summary>
+		/// Reads the attributes of all axes from the PosCtrlAxisData blocks (P1 = logical axis) and links
+		/// gantry masters to their slaves
+		/// </summary>
+        void AnalyseNewAxisStructure()
+        {
+            int tagRef = -1;
+            int endIndex = -1;
+            TagInfo info = new TagInfo();
+
+            try
+            {
+                // As in the old format the loop count comes from _iAchsen, not from the number of
+                // blocks.
+                for (int i = 0; i < _iAchsen; i++)
+                {
+                    int startIndex = findNextIndexInTagList("PosCtrlAxisData#B#", ref tagRef, ref info, ref endIndex);
+                    if (startIndex == -1)
+                        break;
+
+                    // The last block runs to the end of the text.
+                    if (endIndex == -1)
+                        endIndex = _sTextEdit.Length;
+
+                    // A block whose axis index cannot be read is skipped.
+                    try
+                    {
+                        int axisIndex = readNumberOf("axis index:", startIndex);
+                        scanAxisAttributes(info.P1, axisIndex, startIndex, endIndex);
+                    }
+                    catch {}
+                }
+
+                // Link Gantryslave, as in the old format. A master number that is no known axis ends
+                // the linking here.
+                foreach (int id in _iAchsNrArray.Keys)
+                {
+                    if (_iAchsNrArray[id].isGantrySlave)
+                    {
+                        _iAchsNrArray[_iAchsNrArray[id].gantryMaster].isGantryMaster = true;
+                        _iAchsNrArray[_iAchsNrArray[id].gantryMaster].gantrySlave = id;
+                    }
+                }
+            }
+            catch {}
+        }
+
+		/// <summary>
+		/// Stores the attributes of one axis in _iAchsNrArray, read from its data between startIndex and
+		/// endIndex
+		/// </summary>
+        void scanAxisAttributes(int logAchsNr, int axisIndex, int startIndex, int endIndex)
+        {
+            // The entry is stored before the fields are read, so an axis with damaged data is still
+            // listed, with the fields read so far.
+            AxisAttributes anAttribute = new AxisAttributes(axisIndex);
+            anAttribute.fileIndex = startIndex;
+            _iAchsNrArray[logAchsNr] = anAttribute;
+
+            // Only this axis' data is searched, so a missing field is not taken from the next axis.
+            String block = _sTextEdit.Substring(startIndex, endIndex - startIndex);
+            int dump;
+
+            try
+            {
+                anAttribute.axisType     = readNumberOf("axis_type:", ref block);
+                anAttribute.driveType    = readNumberOf("drive_type:", ref block);
+                // Mode and state bits are written in hex (0x...).
+                anAttribute.axisMode     = (int)readNumberInt64_B("axis_mode:", null, 0, out dump, 16, ref block);
+                anAttribute.axisCtrl     = (int)readNumberInt64_B("axis_ctrl:", null, 0, out dump, 16, ref block);
+                anAttribute.conf_link_to = readNumberOf("conf_link_to:", ref block);
+                anAttribute.act_link_to  = readNumberOf("act_link_to:", ref block);
+
+                // A gantry slave names its master, 0 means the axis is no gantry slave.
+                anAttribute.gantryMaster  = readNumberOf("gantry_master:", ref block);
+                anAttribute.isGantrySlave = (anAttribute.gantryMaster != 0);
+                anAttribute.gantryLinkedToFileIndex = startIndex + block.IndexOf("gantry_master:");
+
+                // A coupling master of 0 marks an unused coupling slot.
+                for (int i = 0; i < anAttribute.ax_couplingmaster.Length; ++i)
+                {
+                    anAttribute.ax_couplingmaster[i] = readNumberOf("coupling[" + i + "].master:", ref block);
+                    anAttribute.ax_couplingmode[i]   = readNumberOf("coupling[" + i + "].mode:", ref block);
+                    if (anAttribute.ax_couplingmaster[i] != 0)
+                        anAttribute.ax_coupling = true;
+                }
+            }
+            catch {}
+        }
+
         void scanAxisStructureExt()
         {
 			String detectText;
@@ -631,6 +884,32 @@ namespace Diagdata.Model
                 {
                     int logAchsNr = readNumberOf("log. axis nr:", dump);
                     scanSuspendData(logAchsNr, dump);
+                }
+            }
+            catch {}
+        }
+
+		/// <summary>
+		/// Reads the suspend data of the axes from the PosCtrlAxisRetainData blocks (P1 = logical axis)
+		/// into _iAchsNrArray
+		/// </summary>
+        void AnalyseNewRetainData()
+        {
+            int tagRef = -1;
+            int endIndex = -1;
+            TagInfo info = new TagInfo();
+
+            try
+            {
+                while (true)
+                {
+                    int startIndex = findNextIndexInTagList("PosCtrlAxisRetainData#B#", ref tagRef, ref info, ref endIndex);
+                    if (startIndex == -1)
+                        break;
+
+                    // Retain data of an axis without PosCtrlAxisData block has no axis to go to.
+                    if (_iAchsNrArray.ContainsKey(info.P1))
+                        scanSuspendData(info.P1, startIndex);
                 }
             }
             catch {}
@@ -900,6 +1179,17 @@ namespace Diagdata.Model
             String trans = _resMgr.GetString(text);
             // Unknown keys are shown untranslated instead of as null.
             return trans == null ? text : trans;
+        }
+
+        /// <summary>
+        /// Label of a logical number: "Log. Spindel" + number for a logical spindle, else "Log. Achse" +
+        /// number
+        /// </summary>
+        string AxisOrSpindleName(int logNr)
+        {
+            if (Array.Exists(_iLogSpdlNrArray, x => x == logNr))
+                return GetTranslatedString("Log. Spindel") + logNr;
+            return GetTranslatedString("Log. Achse") + logNr;
         }
 
 		/// <summary>
