@@ -790,6 +790,242 @@ namespace Diagdata.Model
                 _PLCopenPart1SortedJobLists.Add(jobNr, list);
             }
         }
+
+        /// <summary>
+        /// Reads one Part1 job entry line "tick job fb axis type", e.g. "1000 5 1 3 MC_Power", into
+        /// the job lists. A line that does not parse throws before the entry is built, so the
+        /// shared first-timestamp flag stays with the next good entry.
+        /// </summary>
+        private void addPLCopenPart1Entry(string line, int position, string decorator, ref bool firstTimestamp)
+        {
+            string[] tokens = line.Split(SEP_Blank, StringSplitOptions.RemoveEmptyEntries);
+            long time = long.Parse(tokens[0]);
+            int jobNr = int.Parse(tokens[1]);
+            int fbNr = int.Parse(tokens[2]);
+            int axisNr = int.Parse(tokens[3]);
+            string satztyp = tokens[4];
+
+            PLCopenP1Attribute attr = new PLCopenP1Attribute(ref firstTimestamp)
+            {
+                Time = time,
+                Index = position,
+                mSearchstring = line,
+                mJobId = jobNr,
+                mFBId = fbNr,
+                mSpindel = axisNr,
+                mSatztyp = satztyp,
+                mDecorator = decorator
+            };
+            PLCopenPart1SortedJobLists_Add(jobNr, attr);
+        }
+
+        /// <summary>
+        /// Part1 job entries of the tagged dump: the lines of the Decoder job managers are the jobs
+        /// received from the PLC ("-> "), those of the BAHN job managers the jobs worked off
+        /// ("&lt;- "). The tag line itself is skipped; any other line that does not parse is skipped
+        /// too.
+        /// </summary>
+        private void AnalyseNewPLCopenPart1Info()
+        {
+            bool firstTimestamp = true;
+            string[] patterns = { "DecoderP1JobManager#B#", "BahnP1JobManager#B#" };
+            string[] decorators = { "-> ", "<- " };
+
+            for (int p = 0; p < patterns.Length; p++)
+            {
+                int tagRef = -1;
+                TagInfo tagInfo = new TagInfo();
+                while (true)
+                {
+                    int endIndex = 0;
+                    int index = findNextIndexInTagList(patterns[p], ref tagRef, ref tagInfo, ref endIndex);
+                    if (index == -1)
+                        break;
+                    // The last block of the dump runs to the end of the text.
+                    if (endIndex == -1)
+                        endIndex = _sTextEdit.Length;
+
+                    string[] lines = _sTextEdit.Substring(index, endIndex - index).Split(SEP_Ln);
+                    // position follows the start of each line; the +1 is the '\n' removed by Split.
+                    int position = index + lines[0].Length + 1;
+                    for (int i = 1; i < lines.Length; i++)
+                    {
+                        try
+                        {
+                            addPLCopenPart1Entry(lines[i], position, decorators[p], ref firstTimestamp);
+                        }
+                        catch
+                        {
+                        }
+                        position += lines[i].Length + 1;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Old format: the Part1 job commands follow the header line "Job Commands       PLC -->
+        /// HLDX", one entry per line in the layout of the tagged job managers, up to the first
+        /// empty line.
+        /// </summary>
+        private void o_AnalysePLCopenPart1Info()
+        {
+            int index = _sTextEdit.IndexOf("Job Commands       PLC --> HLDX");
+            if (index == -1)
+                return;
+
+            bool firstTimestamp = true;
+            int lineStart = _sTextEdit.IndexOf('\n', index) + 1;
+            // lineStart is 0 when the header is the last line, so nothing is read then.
+            while (lineStart > 0 && lineStart < _sTextEdit.Length)
+            {
+                int lineEnd = _sTextEdit.IndexOf('\n', lineStart);
+                if (lineEnd == -1)
+                    lineEnd = _sTextEdit.Length;
+
+                string line = _sTextEdit.Substring(lineStart, lineEnd - lineStart);
+                if (line.Trim() == "")
+                    break;
+                try
+                {
+                    addPLCopenPart1Entry(line, lineStart, "-> ", ref firstTimestamp);
+                }
+                catch
+                {
+                }
+                lineStart = lineEnd + 1;
+            }
+        }
+
+        /// <summary>
+        /// One folder per job, labelled with the job's first entry and holding all its entries,
+        /// then all entries of all jobs in time order. The folder labels name the key each child
+        /// line starts with.
+        /// </summary>
+        private void ShowPLCopenPart1Info(TreeNodeCollection nodes)
+        {
+            TreeNodeCollection jobFolders = nodes.addTreeNode("Sortiert nach JobNr", _sInfoHeader1);
+            foreach (int jobNr in _PLCopenPart1SortedJobLists.Keys)
+            {
+                List<PLCopenP1Attribute> jobList = _PLCopenPart1SortedJobLists[jobNr];
+                IndexTreeNode jobNode = new IndexTreeNode(jobList[0].FormatAsJobBlock())
+                {
+                    SearchString = jobList[0].mSearchstring,
+                    Position = jobList[0].Index
+                };
+                TreeNodeCollection jobFolder = jobFolders.addTreeNode(jobNode);
+                foreach (PLCopenP1Attribute attr in jobList)
+                {
+                    jobFolder.Add(new IndexTreeNode(attr.FormatAsJobFbBlock())
+                    {
+                        SearchString = attr.mSearchstring,
+                        Position = attr.Index
+                    });
+                }
+            }
+
+            // OrderBy is stable, so entries with equal time keep their job order.
+            TreeNodeCollection timeFolder = nodes.addTreeNode("Sortiert nach Zeitpunkt", _sInfoHeader3);
+            foreach (PLCopenP1Attribute attr in _PLCopenPart1SortedJobLists.Values.SelectMany(list => list).OrderBy(entry => entry.Time))
+            {
+                timeFolder.Add(new IndexTreeNode(attr.FormatAsTimeJobFbBlock())
+                {
+                    SearchString = attr.mSearchstring,
+                    Position = attr.Index
+                });
+            }
+        }
+
+        /// <summary>
+        /// Part4 entries of the "PLCopenPart4#B#&lt;channel&gt;#" blocks, split on SEP_P4Token:
+        /// "tick job/fb fbClass fbState groupState mcmState event rest", e.g. "1200 5/2
+        /// MC_MoveAbsolute Busy GroupMoving Running FB_START". Job 0 marks a group entry, whose rest
+        /// is its job list ("0/0 ... GROUP_STOP 5/6"); for a job the rest is a comment. The event
+        /// leads the entry text as its decorator.
+        /// </summary>
+        private void AnalyseNewPLCopenPart4Info()
+        {
+            bool firstTimestamp = true;
+            int tagRef = -1;
+            TagInfo tagInfo = new TagInfo();
+            while (true)
+            {
+                int endIndex = 0;
+                int index = findNextIndexInTagList("PLCopenPart4#B#", ref tagRef, ref tagInfo, ref endIndex);
+                if (index == -1)
+                    break;
+                if (endIndex == -1)
+                    endIndex = _sTextEdit.Length;
+
+                string[] lines = _sTextEdit.Substring(index, endIndex - index).Split(SEP_Ln);
+                int position = index + lines[0].Length + 1;
+                for (int i = 1; i < lines.Length; i++)
+                {
+                    try
+                    {
+                        string[] tokens = lines[i].Split(SEP_P4Token, StringSplitOptions.RemoveEmptyEntries);
+                        long time = long.Parse(tokens[0]);
+                        int jobNr = int.Parse(tokens[1]);
+                        int fbNr = int.Parse(tokens[2]);
+                        string fbClass = tokens[3];
+                        string fbState = tokens[4];
+                        string groupState = tokens[5];
+                        string mcmState = tokens[6];
+                        string eventName = tokens[7];
+
+                        PLCopenP4Attribute attr = new PLCopenP4Attribute(ref firstTimestamp)
+                        {
+                            Time = time,
+                            Index = position,
+                            mSearchstring = lines[i],
+                            mChannel = tagInfo.P1,
+                            mJobId = jobNr,
+                            mFBId = fbNr,
+                            mFBClass = fbClass,
+                            mFBState = fbState,
+                            mGroupState = groupState,
+                            mMCMstate = mcmState,
+                            mEvent = eventName,
+                            mDecorator = eventName
+                        };
+                        if (jobNr == 0)
+                            attr.mJobList = string.Join(",", tokens, 8, tokens.Length - 8);
+                        else
+                            attr.mComment = string.Join(" ", tokens, 8, tokens.Length - 8);
+
+                        if (!_PLCopenPart4SortedJobLists.ContainsKey(tagInfo.P1))
+                            _PLCopenPart4SortedJobLists.Add(tagInfo.P1, new List<PLCopenP4Attribute>());
+                        _PLCopenPart4SortedJobLists[tagInfo.P1].Add(attr);
+                    }
+                    catch
+                    {
+                    }
+                    position += lines[i].Length + 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The Part4 entries of one channel in the order of the dump; a channel without entries
+        /// gets no folder.
+        /// </summary>
+        private void ShowPLCopenPart4Info(int channel, TreeNodeCollection nodes)
+        {
+            if (!_PLCopenPart4SortedJobLists.ContainsKey(channel))
+                return;
+
+            TreeNodeCollection traceFolder = nodes.addTreeNode("Trace", _sInfoHeader2);
+            foreach (PLCopenP4Attribute attr in _PLCopenPart4SortedJobLists[channel])
+            {
+                // A group entry (job 0) shows its job list in place of the job and FB pair.
+                string text = attr.mJobId == 0 ? attr.FormatAsNewJobFbBlock() : attr.FormatAsJobFbBlock();
+                traceFolder.Add(new IndexTreeNode(text)
+                {
+                    SearchString = attr.mSearchstring,
+                    Position = attr.Index
+                });
+            }
+        }
     }
 
     #endregion

@@ -669,6 +669,51 @@ namespace Diagdata.Model
             return headerList;
         }
 
+        /// <summary>
+        /// Builds the cycle table of the section between the two positions. The header line
+        /// holding "number" names the columns, split on blanks and quotes as ExportDisplayR2 reads
+        /// it; every following line with values becomes one '#'-joined row.
+        /// </summary>
+        public string[] prepareCycleTable(
+            ref RowDictionary zeilenDic, ref int maxZeilen, int startPosition, int endPosition)
+        {
+            string[] headerList = new string[1] { " " };
+
+            // A section without a header line gives an empty table.
+            int z1 = this._sTextEdit.IndexOf("number", startPosition, endPosition - startPosition);
+            if (z1 == -1)
+            {
+                maxZeilen = 0;
+                return headerList;
+            }
+
+            // The section ends at the next tag, which starts a line, so the header line ends
+            // before endPosition.
+            int z1ZeileEnd = this._sTextEdit.IndexOf('\n', z1);
+            headerList = this._sTextEdit.Substring(z1, z1ZeileEnd - z1).Split(new char[] { ' ', '"' }, StringSplitOptions.RemoveEmptyEntries);
+
+            string[] alleZeilen = this._sTextEdit.Substring(z1ZeileEnd + 1, endPosition - (z1ZeileEnd + 1)).Split('\n');
+            int rowCounter = 0;
+
+            foreach (string zeile in alleZeilen)
+            {
+                string[] values = zeile.Split(SEP_Blank, StringSplitOptions.RemoveEmptyEntries);
+
+                // Empty lines carry no cycle.
+                if (values.Length == 0)
+                {
+                    continue;
+                }
+
+                zeilenDic.Add(rowCounter, string.Join("#", values));
+                rowCounter++;
+            }
+
+            maxZeilen = zeilenDic.Count;
+
+            return headerList;
+        }
+
         public void fillAutoTestFktTable(
             ref DataTable Table, RowDictionary zeilenDic, ref string[] headerList, int maxZeilen)
         {
