@@ -1188,8 +1188,8 @@ namespace Diagdata.Model
         string AxisOrSpindleName(int logNr)
         {
             if (Array.Exists(_iLogSpdlNrArray, x => x == logNr))
-                return GetTranslatedString("Log. Spindel") + " " + logNr;
-            return GetTranslatedString("Log. Achse") + " " + logNr;
+                return GetTranslatedString("Log. Spindel") + logNr;
+            return GetTranslatedString("Log. Achse") + logNr;
         }
 
 		/// <summary>

@@ -44,9 +44,9 @@ namespace Diagdata.Tests
             var o = TestUtil.Open(TestUtil.Dump("passes.txt"));
 
             // logical number 4 is the spindle of SpindleData#B#0#4#
-            Assert.Equal(new[] { "Log. Achse 1", "Log. Achse 2", "Log. Spindel 4" }, Texts(o, "LR", "Achsspez. Diagnosedaten"));
-            Assert.Equal(new[] { "Spindel Index0 - Log. Spindel 4" }, Texts(o, "Spindeln", "Anzeigedaten"));
-            Assert.Equal(new[] { "Log. Spindel 4" }, Texts(o, "Spindeln", "Funktionssaetze"));
+            Assert.Equal(new[] { "Log. Achse1", "Log. Achse2", "Log. Spindel4" }, Texts(o, "LR", "Achsspez. Diagnosedaten"));
+            Assert.Equal(new[] { "Spindel Index0 - Log. Spindel4" }, Texts(o, "Spindeln", "Anzeigedaten"));
+            Assert.Equal(new[] { "Log. Spindel4" }, Texts(o, "Spindeln", "Funktionssaetze"));
         }
 
         [Fact]
@@ -59,7 +59,7 @@ namespace Diagdata.Tests
             var axes = Texts(TestUtil.FindPath(root.Nodes, "Log. Nummer"));
             Assert.Equal(new[] { "1 () -> [0] TRANSLATOR / SIMU", "2 () -> [1] TRANSLATOR / SIMU", "4 () -> [2] SPINDLE / SIMU" }, axes);
             Assert.Equal(new[] { "ACHSMODE_GANTRY_MASTER" }, Texts(TestUtil.FindPath(root.Nodes, "Log. Nummer", "1 ", "Achsmode: ")));
-            Assert.Equal(new[] { "Log. Achse 1 -> Log. Achse 2" }, Texts(TestUtil.FindPath(root.Nodes, "Gantry Master")));
+            Assert.Equal(new[] { "Log. Achse1 -> Log. Achse2" }, Texts(TestUtil.FindPath(root.Nodes, "Gantry Master")));
 
             // the retain block of axis 2 (the one of unknown axis 9 before it is passed over)
             var history = TestUtil.FindPath(root.Nodes, "Linkhistory");
@@ -76,7 +76,7 @@ namespace Diagdata.Tests
 
             // commands and acknowledges of spindle 4, akt_satz without a block number
             Assert.Equal(new[] { "-> 1 [SPINDLE_ON]", "-> aktSatz [SPINDLE_OFF]", "<- 1 [SPINDLE_ON]" },
-                Texts(o, "Spindeln", "Funktionssaetze", "Log. Spindel 4"));
+                Texts(o, "Spindeln", "Funktionssaetze", "Log. Spindel4"));
         }
 
         [Fact]
@@ -89,7 +89,7 @@ namespace Diagdata.Tests
             Assert.Single(all);
             Assert.EndsWith("070004  Drive not ready", all[0]);
             // a later part of the tree
-            Assert.Equal(new[] { "Log. Achse 1" }, Texts(o, "LR", "Achsspez. Diagnosedaten"));
+            Assert.Equal(new[] { "Log. Achse1" }, Texts(o, "LR", "Achsspez. Diagnosedaten"));
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Diagdata.Tests
             // distance control of log. axis 3 (P2 of the tag); the entry with time 0 is not recorded
             Assert.Contains(events, t => t.EndsWith("dist_ctrl ein (3)"));
             Assert.DoesNotContain(events, t => t.Contains("dist_ctrl aus"));
-            Assert.Single(TestUtil.FindPath(root.Nodes, "LR", "Log. Achse 3").Nodes);
+            Assert.Single(TestUtil.FindPath(root.Nodes, "LR", "Log. Achse3").Nodes);
         }
 
         [Fact]
