@@ -2346,8 +2346,8 @@ namespace Diagdata
                 textEdit.Select(pos, len);
             }
 
-            // scroll to left
-            if (0 != NativeMethods.SetScrollPos(textEdit.Handle, 0, 0, false))
+            // scroll to left (user32.dll, Windows only)
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT && 0 != NativeMethods.SetScrollPos(textEdit.Handle, 0, 0, false))
             {
                 // SetScrollPos returns the previous position, so this message is sent only when
                 // the view was not already scrolled fully left.
@@ -3471,9 +3471,9 @@ namespace Diagdata
                         mSettings.mDialogBoxVisible = false;
                         break;
                     default:
-                        // Any other argument is taken as the file name, in lower case. With
+                        // Any other argument is taken as the file name, as given. With
                         // several, the last one wins.
-                        fileName = par;
+                        fileName = args[i];
                         break;
                 }
             }

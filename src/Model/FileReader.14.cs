@@ -696,7 +696,7 @@ namespace Diagdata.Model
 			// im Temp Verzeichnis
 			try {
 				System.Diagnostics.ProcessStartInfo p7zip = new ProcessStartInfo();
-				p7zip.FileName = s7Exe;
+				p7zip.FileName = s7Exe.Trim('"');
 				// e -r -o extrahirt rekursiv, alle Files vom Archiv-Root in Temp-Verzeichnis
 				p7zip.Arguments = "e -r -o" + '"' + Path.GetTempPath() + '"' + " -y " + '"' + parentName + '"' + " " + '"' + childName + '"';
 				p7zip.UseShellExecute = false;
