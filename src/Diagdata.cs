@@ -1923,7 +1923,7 @@ namespace Diagdata
             else
             {
                 e.Graphics.FillRectangle(new SolidBrush(node.BackColor), e.Bounds);
-                TextRenderer.DrawText(e.Graphics, node.Text, node.NodeFont, e.Bounds, node.ForeColor,
+                TextRenderer.DrawText(e.Graphics, node.Text, node.NodeFont ?? fnt, e.Bounds, node.ForeColor,
                                       TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
 
             }
