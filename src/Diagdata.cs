@@ -1890,6 +1890,8 @@ namespace Diagdata
             }
             TreeNode node = e.Node;
             Font fnt = node.TreeView.Font; 
+            // A node without a colour of its own is drawn in the tree's colour (Mono draws Color.Empty invisibly).
+            Color foreColor = node.ForeColor.IsEmpty ? node.TreeView.ForeColor : node.ForeColor;
             string toDrawText = null;
             string toDrawAppendix = null;
 
@@ -1914,7 +1916,7 @@ namespace Diagdata
                 Size sz2 = TextRenderer.MeasureText(toDrawText, fnt);
                 // The appendix starts at the measured width of the first part, so the two texts
                 // sit side by side.
-                TextRenderer.DrawText(e.Graphics, toDrawText, fnt, e.Bounds, node.ForeColor,
+                TextRenderer.DrawText(e.Graphics, toDrawText, fnt, e.Bounds, foreColor,
                                       TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
                 //Here determine a location for the 2nd text just after the width of the first one so they don't overlap!
                 TextRenderer.DrawText(e.Graphics, toDrawAppendix, fnt, new Point(sz2.Width + e.Bounds.Left, e.Bounds.Top), Color.Blue,
@@ -1923,7 +1925,7 @@ namespace Diagdata
             else
             {
                 e.Graphics.FillRectangle(new SolidBrush(node.BackColor), e.Bounds);
-                TextRenderer.DrawText(e.Graphics, node.Text, node.NodeFont ?? fnt, e.Bounds, node.ForeColor,
+                TextRenderer.DrawText(e.Graphics, node.Text, node.NodeFont ?? fnt, e.Bounds, foreColor,
                                       TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
 
             }
