@@ -705,7 +705,7 @@ namespace Diagdata.Model
 
     private string readSatzTypOfFktSatz_B(ref string StringBlock, int index, int extCount)
     {
-      int num1 = Math.Min(extCount, StringBlock.Length);
+      int num1 = Math.Min(extCount, StringBlock.Length - index);
       try
       {
         string str = "";
