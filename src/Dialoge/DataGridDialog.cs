@@ -226,7 +226,20 @@ namespace Diagdata.Dialoge
         /// </summary>
         public DataTable Table
         {
-            set => _dataGridView.DataSource = value;
+            set
+            {
+                _dataGridView.DataSource = value;
+                // Mono's grid takes no columns that are added to the table after binding, so the
+                // table is bound again when a row arrives while the grid lacks columns.
+                value.RowChanged += (sender, e) =>
+                {
+                    if (_dataGridView.ColumnCount != value.Columns.Count)
+                    {
+                        _dataGridView.DataSource = null;
+                        _dataGridView.DataSource = value;
+                    }
+                };
+            }
         }
 
         #endregion  //  Propertys
