@@ -86,8 +86,8 @@ namespace Diagdata.Tests
         }
 
         /// <summary>
-        /// Answers the modal dialogs the form opens during an action: each tick hands the open
-        /// forms to answer, which closes the one it knows.
+        /// Answers the modal dialogs the form opens during an action: each tick hands the topmost
+        /// one to answer.
         /// </summary>
         static void WithDialogs(Action<Form> answer, Action action)
         {
@@ -95,12 +95,20 @@ namespace Diagdata.Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                        if (f.Modal) answer(f);
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                    if (dialog != null) answer(dialog);
                 };
                 timer.Start();
                 action();
             }
+        }
+
+        /// <summary>the main window, shown as the program shows it (Mono selects tree nodes only then)</summary>
+        static Diagdata ShowForm()
+        {
+            var form = new Diagdata();
+            form.Show();
+            return form;
         }
 
         static IndexTreeNode CycleNode(Diagdata form)
@@ -112,7 +120,7 @@ namespace Diagdata.Tests
         [Fact]
         public void SelectingANavigationNodeMovesTheCaretToItsPosition()
         {
-            using (var form = new Diagdata())
+            using (var form = ShowForm())
             {
                 TestUtil.Call(form, "openFile", TestUtil.Dump("host_cycle.txt"), true);
                 IndexTreeNode node = CycleNode(form);
@@ -152,16 +160,18 @@ namespace Diagdata.Tests
             string archive = Path.Combine(mDir, "Dumps.7z");
             Run("7z", "a \"" + archive + "\" \"" + Path.Combine(mDir, "a_first.txt") + "\" \"" + Path.Combine(mDir, entry) + "\"");
 
-            using (var form = new Diagdata())
+            using (var form = ShowForm())
             {
+                string[] listed = null;
                 WithDialogs(f =>
                 {
                     var list = TestUtil.Get<ListBox>(f, "_entryList");
-                    Assert.Equal(new[] { "a_first.txt", entry }, list.Items.Cast<string>().ToArray());
+                    listed = list.Items.Cast<string>().ToArray();
                     list.SelectedItem = entry;
                     f.DialogResult = DialogResult.OK;
                 }, () => TestUtil.Call(form, "openFile", archive, true));
 
+                Assert.Equal(new[] { "a_first.txt", entry }, listed);
                 var reader = TestUtil.Get<FileReader>(form, "mFileReader");
                 Assert.Equal(Path.Combine(Path.GetTempPath(), entry), reader.Filename);
                 Assert.Contains("BAHNCycleProtocol", TestUtil.Get<RichTextBox>(form, "_TextEdit").Text);
@@ -180,7 +190,7 @@ namespace Diagdata.Tests
             SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "", script);
             SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "CommandLine", "%1 %2");
 
-            using (var form = new Diagdata())
+            using (var form = ShowForm())
             {
                 TestUtil.Call(form, "openFile", CopyDump("host_cycle.txt", "cmp.txt"), true);
                 TestUtil.Get<ToolStripMenuItem>(form, "_MenuSplitPaneItem").PerformClick();
@@ -205,7 +215,7 @@ namespace Diagdata.Tests
             Environment.SetEnvironmentVariable("DISPLAYR3_LOG", log);
             SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\DisplayR3", "", Stub("DisplayR3/DisplayR3"));
 
-            using (var form = new Diagdata())
+            using (var form = ShowForm())
             {
                 TestUtil.Call(form, "openFile", CopyDump("host_cycle.txt", "r3.txt"), true);
                 TestUtil.Get<TreeView>(form, "_TreeView1").SelectedNode = CycleNode(form);
@@ -216,6 +226,11 @@ namespace Diagdata.Tests
                     {
                         TestUtil.Get<ListBox>(f, "_listBoxProfile").SelectedIndex = 0;
                         TestUtil.Get<Button>(f, "_buttonOpen").PerformClick();
+                    }
+                    else if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        // the file watcher's reload prompt, raised when the save dialog reads the folder
+                        f.DialogResult = DialogResult.No;
                     }
                     else // the save dialog, with the dump's folder and name given by the form
                     {
