@@ -14,6 +14,8 @@ namespace Diagdata.Dialoge
     {
         private TreeView _treeView;
         private Label _nameLabel;
+        // kept on selection: the tree may drop its selection when the dialog closes
+        private IndexTreeNode _selectedNode;
 
         public CompareDialog(string name, TreeView treeView, IndexTreeNode node)
         {
@@ -32,7 +34,7 @@ namespace Diagdata.Dialoge
         {
             get
             {
-                IndexTreeNode node = _treeView.SelectedNode as IndexTreeNode;
+                IndexTreeNode node = _selectedNode;
                 if (node != null && (node.Position != -1 || node.BaseFileName != ""))
                     return node;
                 return null;
@@ -83,6 +85,7 @@ namespace Diagdata.Dialoge
             ClientSize = new System.Drawing.Size(450, 500);
             StartPosition = FormStartPosition.CenterParent;
             Text = FileReader.GetTranslatedString("Vergleichen");
+            _treeView.AfterSelect += (s, e) => _selectedNode = e.Node as IndexTreeNode;
             _treeView.NodeMouseDoubleClick += (s, e) => { if (SelectedNode != null) DialogResult = DialogResult.OK; };
         }
     }

@@ -209,6 +209,41 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void TreeNodeCompareHandsTheCompareProgramTheBlocksOfBothNodes()
+        {
+            string script = Path.Combine(mDir, "compare.sh");
+            string argsFile = Path.Combine(mDir, "args.txt");
+            File.WriteAllText(script, "#!/bin/sh\nprintf '%s\\n%s\\nend\\n' \"$1\" \"$2\" > \"" + argsFile + "\"\n");
+            Run("chmod", "+x \"" + script + "\"");
+            SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "", script);
+            SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "CommandLine", "%1 %2");
+
+            using (var form = ShowForm())
+            {
+                TestUtil.Call(form, "openFile", CopyDump("host_cycle.txt", "cmpnode.txt"), true);
+                var tree = TestUtil.Get<TreeView>(form, "_TreeView1");
+                tree.SelectedNode = CycleNode(form);
+                string offered = null;
+
+                // tree context → Compare: the dialog offers the tree's nodes; the BF status node is picked
+                WithDialogs(f =>
+                {
+                    var pick = TestUtil.Get<TreeView>(f, "_treeView");
+                    offered = string.Join("|", pick.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    pick.SelectedNode = TestUtil.Flatten(pick.Nodes).OfType<IndexTreeNode>()
+                        .First(n => n.Position != -1 && TestUtil.Get<RichTextBox>(form, "_TextEdit").Text.Substring(n.Position).StartsWith("[##BFStatus"));
+                    f.DialogResult = DialogResult.OK;
+                }, () => TestUtil.Call(form, "DiffInTreeView", tree));
+
+                Assert.Equal(string.Join("|", tree.Nodes.Cast<TreeNode>().Select(n => n.Text)), offered);
+                string[] files = WaitForFile(argsFile, "end\n").Split('\n');
+                // the blocks of both nodes (the content below each tag line)
+                Assert.Contains("1  2  0x10\n2  3  0x11\n", File.ReadAllText(files[0]));
+                Assert.Contains("_CHANNEL:                  0x00000000\n", File.ReadAllText(files[1]));
+            }
+        }
+
+        [Fact]
         public void DisplayR3ExportsTheChannelsCycleProtocolAndStartsThePlottingProgram()
         {
             string log = Path.Combine(mDir, "displayr3.log");
