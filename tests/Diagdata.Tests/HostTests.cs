@@ -180,8 +180,11 @@ namespace Diagdata.Tests
             }
         }
 
-        [Fact]
-        public void SplitViewCompareHandsTheCompareProgramTwoFilesWithTheSelections()
+        /// <summary>
+        /// Registers a script of the test's own as the compare program; it writes the two file names
+        /// it is handed into the returned file.
+        /// </summary>
+        string SetCompareScript()
         {
             string script = Path.Combine(mDir, "compare.sh");
             string argsFile = Path.Combine(mDir, "args.txt");
@@ -189,6 +192,13 @@ namespace Diagdata.Tests
             Run("chmod", "+x \"" + script + "\"");
             SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "", script);
             SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "CommandLine", "%1 %2");
+            return argsFile;
+        }
+
+        [Fact]
+        public void SplitViewCompareHandsTheCompareProgramTwoFilesWithTheSelections()
+        {
+            string argsFile = SetCompareScript();
 
             using (var form = ShowForm())
             {
@@ -211,12 +221,7 @@ namespace Diagdata.Tests
         [Fact]
         public void TreeNodeCompareHandsTheCompareProgramTheBlocksOfBothNodes()
         {
-            string script = Path.Combine(mDir, "compare.sh");
-            string argsFile = Path.Combine(mDir, "args.txt");
-            File.WriteAllText(script, "#!/bin/sh\nprintf '%s\\n%s\\nend\\n' \"$1\" \"$2\" > \"" + argsFile + "\"\n");
-            Run("chmod", "+x \"" + script + "\"");
-            SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "", script);
-            SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "CommandLine", "%1 %2");
+            string argsFile = SetCompareScript();
 
             using (var form = ShowForm())
             {
