@@ -918,9 +918,10 @@ namespace Diagdata.Model
         }
 
         /// <summary>
-        /// Liest die Trace-Zeilen aller Blöcke eines Tags: je Zeile ein Eintrag mit Tick und Text
+        /// Geht die Zeilen aller Blöcke eines Tags durch: je Zeile ein Aufruf mit Tag, Zeilenanfang und
+        /// Zeile; eine Zeile, die nicht gelesen werden kann, wird übersprungen
         /// </summary>
-        private void scanTraceLines(string tagPattern, Action<int, long, string> addEntry)
+        private void scanBlockLines(string tagPattern, Action<TagInfo, int, string> addLine)
         {
             var tagRef = -1;
             var tagInfo = new TagInfo();
@@ -937,21 +938,32 @@ namespace Diagdata.Model
                 var p = startIndex;
                 foreach (var line in _sTextEdit.Substring(startIndex, endIndex - startIndex).Split(SEP_Ln))
                 {
-                    // The tick is the first word, the rest of the line is the text.
-                    var words = line.Trim().Split(SEP_Blank, 2, StringSplitOptions.RemoveEmptyEntries);
-                    // Only lines that start with a digit are entries; the tag line and headings are
-                    // skipped.
-                    if (words.Length != 0 && char.IsDigit(words[0][0]))
+                    try
                     {
-                        try
-                        {
-                            addEntry(p, long.Parse(words[0]), words.Length > 1 ? words[1].Trim() : "");
-                        }
-                        catch { } // parse error: only this line is skipped
+                        addLine(tagInfo, p, line);
                     }
+                    catch { } // parse error: only this line is skipped
                     p += line.Length + 1;
                 }
             }
+        }
+
+        /// <summary>
+        /// Liest die Trace-Zeilen aller Blöcke eines Tags: je Zeile ein Eintrag mit Tick und Text
+        /// </summary>
+        private void scanTraceLines(string tagPattern, Action<int, long, string> addEntry)
+        {
+            scanBlockLines(tagPattern, (tagInfo, position, line) =>
+            {
+                // The tick is the first word, the rest of the line is the text.
+                var words = line.Trim().Split(SEP_Blank, 2, StringSplitOptions.RemoveEmptyEntries);
+                // Only lines that start with a digit are entries; the tag line and headings are
+                // skipped.
+                if (words.Length != 0 && char.IsDigit(words[0][0]))
+                {
+                    addEntry(position, long.Parse(words[0]), words.Length > 1 ? words[1].Trim() : "");
+                }
+            });
         }
 
         /// <summary>

@@ -833,33 +833,10 @@ namespace Diagdata.Model
 
             for (int p = 0; p < patterns.Length; p++)
             {
-                int tagRef = -1;
-                TagInfo tagInfo = new TagInfo();
-                while (true)
-                {
-                    int endIndex = 0;
-                    int index = findNextIndexInTagList(patterns[p], ref tagRef, ref tagInfo, ref endIndex);
-                    if (index == -1)
-                        break;
-                    // The last block of the dump runs to the end of the text.
-                    if (endIndex == -1)
-                        endIndex = _sTextEdit.Length;
-
-                    string[] lines = _sTextEdit.Substring(index, endIndex - index).Split(SEP_Ln);
-                    // position follows the start of each line; the +1 is the '\n' removed by Split.
-                    int position = index + lines[0].Length + 1;
-                    for (int i = 1; i < lines.Length; i++)
-                    {
-                        try
-                        {
-                            addPLCopenPart1Entry(lines[i], position, decorators[p], ref firstTimestamp);
-                        }
-                        catch
-                        {
-                        }
-                        position += lines[i].Length + 1;
-                    }
-                }
+                // The tag line and any other line that does not parse are skipped.
+                string decorator = decorators[p];
+                scanBlockLines(patterns[p], (tagInfo, position, line) =>
+                    addPLCopenPart1Entry(line, position, decorator, ref firstTimestamp));
             }
         }
 
@@ -946,63 +923,43 @@ namespace Diagdata.Model
         private void AnalyseNewPLCopenPart4Info()
         {
             bool firstTimestamp = true;
-            int tagRef = -1;
-            TagInfo tagInfo = new TagInfo();
-            while (true)
+            // The tag line and any other line that does not parse are skipped.
+            scanBlockLines("PLCopenPart4#B#", (tagInfo, position, line) =>
             {
-                int endIndex = 0;
-                int index = findNextIndexInTagList("PLCopenPart4#B#", ref tagRef, ref tagInfo, ref endIndex);
-                if (index == -1)
-                    break;
-                if (endIndex == -1)
-                    endIndex = _sTextEdit.Length;
+                string[] tokens = line.Split(SEP_P4Token, StringSplitOptions.RemoveEmptyEntries);
+                long time = long.Parse(tokens[0]);
+                int jobNr = int.Parse(tokens[1]);
+                int fbNr = int.Parse(tokens[2]);
+                string fbClass = tokens[3];
+                string fbState = tokens[4];
+                string groupState = tokens[5];
+                string mcmState = tokens[6];
+                string eventName = tokens[7];
 
-                string[] lines = _sTextEdit.Substring(index, endIndex - index).Split(SEP_Ln);
-                int position = index + lines[0].Length + 1;
-                for (int i = 1; i < lines.Length; i++)
+                PLCopenP4Attribute attr = new PLCopenP4Attribute(ref firstTimestamp)
                 {
-                    try
-                    {
-                        string[] tokens = lines[i].Split(SEP_P4Token, StringSplitOptions.RemoveEmptyEntries);
-                        long time = long.Parse(tokens[0]);
-                        int jobNr = int.Parse(tokens[1]);
-                        int fbNr = int.Parse(tokens[2]);
-                        string fbClass = tokens[3];
-                        string fbState = tokens[4];
-                        string groupState = tokens[5];
-                        string mcmState = tokens[6];
-                        string eventName = tokens[7];
+                    Time = time,
+                    Index = position,
+                    mSearchstring = line,
+                    mChannel = tagInfo.P1,
+                    mJobId = jobNr,
+                    mFBId = fbNr,
+                    mFBClass = fbClass,
+                    mFBState = fbState,
+                    mGroupState = groupState,
+                    mMCMstate = mcmState,
+                    mEvent = eventName,
+                    mDecorator = eventName
+                };
+                if (jobNr == 0)
+                    attr.mJobList = string.Join(",", tokens, 8, tokens.Length - 8);
+                else
+                    attr.mComment = string.Join(" ", tokens, 8, tokens.Length - 8);
 
-                        PLCopenP4Attribute attr = new PLCopenP4Attribute(ref firstTimestamp)
-                        {
-                            Time = time,
-                            Index = position,
-                            mSearchstring = lines[i],
-                            mChannel = tagInfo.P1,
-                            mJobId = jobNr,
-                            mFBId = fbNr,
-                            mFBClass = fbClass,
-                            mFBState = fbState,
-                            mGroupState = groupState,
-                            mMCMstate = mcmState,
-                            mEvent = eventName,
-                            mDecorator = eventName
-                        };
-                        if (jobNr == 0)
-                            attr.mJobList = string.Join(",", tokens, 8, tokens.Length - 8);
-                        else
-                            attr.mComment = string.Join(" ", tokens, 8, tokens.Length - 8);
-
-                        if (!_PLCopenPart4SortedJobLists.ContainsKey(tagInfo.P1))
-                            _PLCopenPart4SortedJobLists.Add(tagInfo.P1, new List<PLCopenP4Attribute>());
-                        _PLCopenPart4SortedJobLists[tagInfo.P1].Add(attr);
-                    }
-                    catch
-                    {
-                    }
-                    position += lines[i].Length + 1;
-                }
-            }
+                if (!_PLCopenPart4SortedJobLists.ContainsKey(tagInfo.P1))
+                    _PLCopenPart4SortedJobLists.Add(tagInfo.P1, new List<PLCopenP4Attribute>());
+                _PLCopenPart4SortedJobLists[tagInfo.P1].Add(attr);
+            });
         }
 
         /// <summary>

@@ -70,41 +70,6 @@ namespace Diagdata.Tests
             return form;
         }
 
-        /// <summary>
-        /// Answers the next modal window that isIt picks, from a timer that ticks inside the modal
-        /// loop; after 20 s every modal window is closed, so a test can't hang.
-        /// </summary>
-        static void OnModal(Func<Form, bool> isIt, Action<Form> answer)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            DateTime end = DateTime.Now.AddSeconds(20);
-            timer.Tick += (s, e) =>
-            {
-                Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && isIt(f));
-                if (modal == null && DateTime.Now < end) return;
-                timer.Dispose();
-                if (modal != null)
-                    answer(modal);
-                else
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                        f.Close();
-            };
-            timer.Start();
-        }
-
-        /// <summary>types the path into the file dialog's name box and presses its Save button</summary>
-        static void AnswerFileDialog(string path)
-        {
-            OnModal(f => !(f is ExportDialog), dlg =>
-            {
-                Flatten(dlg).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                ((Button)dlg.AcceptButton).PerformClick();
-            });
-        }
-
-        static IEnumerable<Control> Flatten(Control c) =>
-            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Flatten(x)));
-
         static string[] Texts(TreeNode node) => node.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
 
         /// <summary>clicks root i of the Analyse tab (AfterSelect) and returns it</summary>
@@ -131,7 +96,7 @@ namespace Diagdata.Tests
             ShowAll(form);
 
             string file = Path.Combine(TestUtil.TempDir(), "r2.txt");
-            AnswerFileDialog(file);
+            TestUtil.AnswerFileDialog(file, f => !(f is ExportDialog));
             item.PerformClick();
 
             // one file per channel, named with the channel number; 0x values are written in decimal
@@ -162,9 +127,9 @@ namespace Diagdata.Tests
             ShowAll(form);
             string file = Path.Combine(TestUtil.TempDir(), "fb.txt");
             // the dialog's preset rows: Fahrweg and Vorschub Satzende as Real "comma"
-            OnModal(f => f is ExportDialog, dlg =>
+            TestUtil.OnNextModal(f => f is ExportDialog, dlg =>
             {
-                AnswerFileDialog(file);
+                TestUtil.AnswerFileDialog(file, f => !(f is ExportDialog));
                 ((Button)dlg.AcceptButton).PerformClick();
             });
             TestUtil.Get<ToolStripMenuItem>(form, "_MenuDisplayFunctionBlocks").PerformClick();
@@ -302,12 +267,12 @@ namespace Diagdata.Tests
             Diagdata form = OpenForm("analysis.txt");
             bool syntaxError = false;
             int errorAt = -1;
-            OnModal(f => f is EnhSettingsDialog, settings =>
+            TestUtil.OnNextModal(f => f is EnhSettingsDialog, settings =>
             {
                 TestUtil.Get<CheckBox>(settings, "_checkBoxFctBFilterEnabled").Checked = true;
                 TestUtil.Get<CheckBox>(settings, "_checkBoxFctBFilterInChannelVisible").Checked = true;
                 TestUtil.Get<CheckBox>(settings, "_checkBoxFctBFilterInTimestampVisible").Checked = true;
-                OnModal(f => f is FunctionBlockFilterDialog, filter =>
+                TestUtil.OnNextModal(f => f is FunctionBlockFilterDialog, filter =>
                 {
                     var text = TestUtil.Get<TextBox>(filter, "_mFilterText");
                     // a print text with braces but without {0}

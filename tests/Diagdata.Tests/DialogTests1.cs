@@ -30,37 +30,7 @@ namespace Diagdata.Tests
             Thread.CurrentThread.CurrentUICulture = _uiCulture;
         }
 
-        /// <summary>
-        /// Answers the next modal window the code opens (a file dialog or a message box) from a timer
-        /// that ticks inside its message loop.
-        /// </summary>
-        static void OnNextModal(Action<Form> answer)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                if (modal == null) return;
-                timer.Stop();
-                timer.Dispose();
-                answer(modal);
-            };
-            timer.Start();
-        }
 
-        /// <summary>types the path into the file dialog's name box and presses its Open / Save button</summary>
-        static void AnswerFileDialog(string path)
-        {
-            OnNextModal(dlg =>
-            {
-                Control[] all = Flatten(dlg).ToArray();
-                all.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                ((Button)dlg.AcceptButton).PerformClick();
-            });
-        }
-
-        static IEnumerable<Control> Flatten(Control c) =>
-            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Flatten(x)));
 
         [Fact]
         public void SettingsDialogReadsBackAnEditedPasswordRow()
@@ -94,7 +64,7 @@ namespace Diagdata.Tests
                 dlg.CompareProgPath = "/usr/bin/diff";
                 dlg.CompareCmdLine = "%1";
                 string caption = null;
-                OnNextModal(box => { caption = box.Text; box.Close(); });
+                TestUtil.OnNextModal(f => true, box => { caption = box.Text; box.Close(); });
                 dlg.Show();
                 TestUtil.Call(dlg, "main_OnSaveClose", dlg, EventArgs.Empty);
                 Assert.Equal("Falsche Programmparameter", caption);
@@ -149,7 +119,7 @@ namespace Diagdata.Tests
                 {
                     TreeView set = TestUtil.Get<TreeView>(dlg, "_columnsTreeViewSet");
                     set.Nodes[1].Checked = false;
-                    AnswerFileDialog(file);
+                    TestUtil.AnswerFileDialog(file, f => true);
                     TestUtil.Call(dlg, "OnBtnClick_StoreProfile", dlg, EventArgs.Empty);
                 }
                 Assert.True(File.Exists(file));
@@ -157,7 +127,7 @@ namespace Diagdata.Tests
                 var selected = new List<string>();
                 using (var dlg = new GridProfilDialog(columns, ref selected, DataGridDialog.TableType.CYCLE_TABLE))
                 {
-                    AnswerFileDialog(file);
+                    TestUtil.AnswerFileDialog(file, f => true);
                     TestUtil.Call(dlg, "OnBtnClick_OpenProfile", dlg, EventArgs.Empty);
                     TestUtil.Call(dlg, "OnBtnClick_CopyProfile", dlg, EventArgs.Empty);
                     TestUtil.Call(dlg, "OnBtnClick_CommitColumns", dlg, EventArgs.Empty);

@@ -32,16 +32,7 @@ namespace Diagdata.Tests
         /// </summary>
         static void KeysWithDialog<T>(Diagdata form, Keys keys, Action<T> answer) where T : Form
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Modal);
-                if (dlg == null) return;
-                timer.Stop();
-                timer.Dispose();
-                answer(dlg);
-            };
-            timer.Start();
+            TestUtil.OnNextModal(f => f is T, f => answer((T)f));
             TestUtil.Call(form, "keyDown", TestUtil.Get<RichTextBox>(form, "_TextEdit"), new KeyEventArgs(keys));
         }
 

@@ -96,27 +96,6 @@ namespace Diagdata.Tests
             }
         }
 
-        /// <summary>
-        /// Runs an action that opens modal dialogs: a timer hands each open dialog once to answer, which
-        /// closes it; a dialog still open a tick later is closed, so no test hangs.
-        /// </summary>
-        public static void Answering(Action<Form> answer, Action action)
-        {
-            var seen = new HashSet<Form>();
-            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                    {
-                        if (seen.Add(f)) answer(f);
-                        else f.Close();
-                    }
-                };
-                timer.Start();
-                action();
-            }
-        }
     }
 
     /// <summary>
@@ -197,7 +176,7 @@ namespace Diagdata.Tests
             var listed = new List<string>();
             using (var w = new MainWindow())
             {
-                MainWindow.Answering(Choose("logs/diag.txt", listed), () => w.Open(zip));
+                TestUtil.Answering(Choose("logs/diag.txt", listed), () => w.Open(zip));
 
                 Assert.Equal(new[] { "other/first.txt", "logs/diag.txt" }, listed);
                 Assert.Equal("DiagData Analyse [a.zip.logs.diag.txt -- 14.12.2026 10:20:30]", w.Form.Text);
@@ -218,7 +197,7 @@ namespace Diagdata.Tests
             var listed = new List<string>();
             using (var w = new MainWindow())
             {
-                MainWindow.Answering(f => Choose(listed.Count == 0 ? "pack/inner.zip" : "logs/diag.txt", listed)(f), () => w.Open(outer));
+                TestUtil.Answering(f => Choose(listed.Count == 0 ? "pack/inner.zip" : "logs/diag.txt", listed)(f), () => w.Open(outer));
 
                 Assert.Equal(new[] { "pack/inner.zip", "logs/diag.txt" }, listed);
                 Assert.Equal(File.ReadAllText(TestUtil.Dump("basic.txt")), w.Text.Text);
@@ -232,7 +211,7 @@ namespace Diagdata.Tests
             string zip = Zip(Path.Combine(TestUtil.TempDir(), "a.zip"), "logs/diag.txt", TestUtil.Dump("basic.txt"));
             using (var w = new MainWindow())
             {
-                MainWindow.Answering(f => f.CancelButton.PerformClick(), () => w.Open(zip));
+                TestUtil.Answering(f => f.CancelButton.PerformClick(), () => w.Open(zip));
 
                 Assert.Empty(w.Tree(1).Nodes);
                 Assert.Equal("No Diagnosis file selected!", w.Get<Label>("_ContextLabel").Text);
@@ -301,7 +280,7 @@ namespace Diagdata.Tests
                 // the watcher hands its event to the window's thread through the window's handle
                 TestUtil.Call(w.Form, "CreateHandle");
 
-                MainWindow.Answering(f =>
+                TestUtil.Answering(f =>
                 {
                     prompts.Add(f.Text);
                     f.DialogResult = DialogResult.Yes;
@@ -525,7 +504,7 @@ namespace Diagdata.Tests
             var labels = new List<string>();
             using (var w = new MainWindow())
             {
-                MainWindow.Answering(f =>
+                TestUtil.Answering(f =>
                 {
                     labels.AddRange(new[] { "labelVersion", "labelCompanyName", "labelCopyright" }.Select(l => TestUtil.Get<Label>(f, l).Text));
                     TestUtil.Get<Button>(f, "okButton").PerformClick();
@@ -562,7 +541,7 @@ namespace Diagdata.Tests
                 Assert.True(forward.Enabled);
 
                 var listed = new List<string>();
-                MainWindow.Answering(f =>
+                TestUtil.Answering(f =>
                 {
                     var list = TestUtil.Get<ListBox>(f, "_ListBox");
                     listed.AddRange(list.Items.Cast<string>());

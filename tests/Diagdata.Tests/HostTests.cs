@@ -85,24 +85,6 @@ namespace Diagdata.Tests
             throw new TimeoutException(file);
         }
 
-        /// <summary>
-        /// Answers the modal dialogs the form opens during an action: each tick hands the topmost
-        /// one to answer.
-        /// </summary>
-        static void WithDialogs(Action<Form> answer, Action action)
-        {
-            using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                    if (dialog != null) answer(dialog);
-                };
-                timer.Start();
-                action();
-            }
-        }
-
         /// <summary>the main window, shown as the program shows it (Mono selects tree nodes only then)</summary>
         static Diagdata ShowForm()
         {
@@ -163,7 +145,7 @@ namespace Diagdata.Tests
             using (var form = ShowForm())
             {
                 string[] listed = null;
-                WithDialogs(f =>
+                TestUtil.Answering(f =>
                 {
                     var list = TestUtil.Get<ListBox>(f, "_entryList");
                     listed = list.Items.Cast<string>().ToArray();
@@ -231,7 +213,7 @@ namespace Diagdata.Tests
                 string offered = null;
 
                 // tree context → Compare: the dialog offers the tree's nodes; the BF status node is picked
-                WithDialogs(f =>
+                TestUtil.Answering(f =>
                 {
                     var pick = TestUtil.Get<TreeView>(f, "_treeView");
                     offered = string.Join("|", pick.Nodes.Cast<TreeNode>().Select(n => n.Text));
@@ -260,7 +242,7 @@ namespace Diagdata.Tests
                 TestUtil.Call(form, "openFile", CopyDump("host_cycle.txt", "r3.txt"), true);
                 TestUtil.Get<TreeView>(form, "_TreeView1").SelectedNode = CycleNode(form);
 
-                WithDialogs(f =>
+                TestUtil.Answering(f =>
                 {
                     if (f is PlotProfilDialog)
                     {

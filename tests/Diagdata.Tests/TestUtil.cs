@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -71,6 +72,63 @@ namespace Diagdata.Tests
                 nodes = found.Nodes;
             }
             return found;
+        }
+
+        public static IEnumerable<Control> Flatten(Control c) =>
+            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Flatten(x)));
+
+        /// <summary>
+        /// Answers the next modal window that isIt picks, from a timer that ticks inside the modal
+        /// loop; after 20 s every modal window is closed, so a test can't hang.
+        /// </summary>
+        public static void OnNextModal(Func<Form, bool> isIt, Action<Form> answer)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            DateTime end = DateTime.Now.AddSeconds(20);
+            timer.Tick += (s, e) =>
+            {
+                Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && isIt(f));
+                if (modal == null && DateTime.Now < end) return;
+                timer.Dispose();
+                if (modal != null)
+                    answer(modal);
+                else
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                        f.Close();
+            };
+            timer.Start();
+        }
+
+        /// <summary>types the path into the next file dialog's name box and presses its Open / Save button</summary>
+        public static void AnswerFileDialog(string path, Func<Form, bool> isIt)
+        {
+            OnNextModal(isIt, dlg =>
+            {
+                Flatten(dlg).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)dlg.AcceptButton).PerformClick();
+            });
+        }
+
+        /// <summary>
+        /// Runs an action that opens modal dialogs: a timer hands each open dialog once to answer, which
+        /// closes it; a dialog still open a tick later is closed, so no test hangs.
+        /// </summary>
+        public static void Answering(Action<Form> answer, Action action)
+        {
+            var seen = new HashSet<Form>();
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    {
+                        if (seen.Add(f)) answer(f);
+                        else f.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
         }
 
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
