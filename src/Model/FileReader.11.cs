@@ -208,15 +208,15 @@ namespace Diagdata.Model
                 }
                 OnProgressUpdate(this, new EventArgInt(10));
 
+                // Offsets found in _sTextEdit from here on are meant to line up with character
+                // indexes in the text box, so the box gets the text with one-character line ends.
+                _sTextEdit = _sTextEdit.Replace("\r\n", "\n");
                 _pRitchTextBox.Text = _sTextEdit;
                 OnProgressUpdate(this, new EventArgInt(11));
 
                 _pRitchTextBox2.Text = _sTextEdit;
                 OnProgressUpdate(this, new EventArgInt(12));
 
-                // Offsets found in _sTextEdit from here on are meant to line up with character
-                // indexes in the text box, which counts each line end as one character.
-                _sTextEdit = _sTextEdit.Replace("\r\n", "\n");
                 OnProgressUpdate(this, new EventArgInt(13));
 
                 TimeBase timeBase = new TimeBase(this);
@@ -237,9 +237,9 @@ namespace Diagdata.Model
                 {
                     detectEntries(ref navigateTreeView, ref settings);
 
-                    // The text box normalises line ends to a single character, so after the CRLF
-                    // to LF replacement both lengths match; a difference means control characters
-                    // were dropped or changed by the control, and the analysis may be off.
+                    // The text box was given the text with LF line ends, so both lengths match;
+                    // a difference means control characters were dropped or changed by the
+                    // control, and the analysis may be off.
                     if (_sTextEdit.Length != _pRitchTextBox.TextLength)
                     {
                         _Err.MessageBox("Diagnosis file with corrupted data!\nEscape/Control characters detected nearby line " +

@@ -38,5 +38,19 @@ namespace Diagdata.Tests
             File.WriteAllText(dump, text.Substring(0, text.IndexOf("End of protocol:")));
             Assert.Equal(1, RunExe("/close /nodialog \"" + dump + "\""));
         }
+
+        /// <summary>the controller writes its dumps with CRLF line ends (crlf.txt keeps them, see .gitattributes)</summary>
+        [Fact]
+        public void ACrlfDumpEndsWithExitCode0AndANodeSelectsTheLineOfItsTag()
+        {
+            string dump = TestUtil.Dump("crlf.txt");
+            Assert.Equal(0, RunExe("/close /nodialog \"" + dump + "\""));
+            using (var w = new MainWindow())
+            {
+                w.Open(dump);
+                w.Tree(1).SelectedNode = TestUtil.FindPath(w.Tree(1).Nodes, "Konfig");
+                Assert.Equal(w.Text.GetFirstCharIndexFromLine(9), w.Text.SelectionStart);
+            }
+        }
     }
 }
