@@ -50,9 +50,12 @@ namespace Diagdata.Utils
                 string s = filesToWatch[i];
                 _ConfigWatcher = new FileSystemWatcher();
                 _ConfigWatcher.Changed += OnFileChanged;
-                // LastAccess is included, so reading a file can raise a reload as well as writing
-                // it.
-                _ConfigWatcher.NotifyFilter = NotifyFilters.LastWrite| NotifyFilters.LastAccess;
+                _ConfigWatcher.Renamed += OnFileChanged;
+                // On Windows LastAccess is included, so reading a file can raise a reload as well as
+                // writing it. Elsewhere every read is an access; there FileName reports a file
+                // replaced by a renamed copy (editors, sed -i) as Renamed.
+                _ConfigWatcher.NotifyFilter = Environment.OSVersion.Platform == PlatformID.Win32NT
+                    ? NotifyFilters.LastWrite | NotifyFilters.LastAccess : NotifyFilters.LastWrite | NotifyFilters.FileName;
                 try
                 {
                     _ConfigWatcher.Path = Path.GetDirectoryName(s);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -296,6 +297,32 @@ namespace Diagdata.Tests
 
                 Assert.Contains("Datei geändert", prompts);
                 Assert.Equal("Version - V3.1.3082.00", w.Tree(1).Nodes[0].Text);
+            }
+        }
+
+        [Fact]
+        public void ReadingTheOpenDumpAsksNothingButReplacingItAsSedDoesOffersAReload()
+        {
+            string dump = Copy("basic.txt");
+            var prompts = new List<string>();
+            using (var w = new MainWindow())
+            {
+                w.Settings.mDialogBoxVisible = true;
+                w.Open(dump);
+                TestUtil.Call(w.Form, "CreateHandle");
+                Action<int> wait = n => { for (int i = 0; i < n && prompts.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); } };
+
+                TestUtil.Answering(f => { prompts.Add(f.Text); f.DialogResult = DialogResult.No; }, () =>
+                {
+                    File.ReadAllText(dump);
+                    wait(100);
+                    Assert.Empty(prompts);
+                    // sed -i writes a new file and renames it over the dump
+                    Process.Start("sed", "-i s/3081/3082/ \"" + dump + "\"").WaitForExit();
+                    wait(1000);
+                });
+
+                Assert.Equal(new[] { "Datei geändert" }, prompts);
             }
         }
 

@@ -249,11 +249,6 @@ namespace Diagdata.Tests
                         TestUtil.Get<ListBox>(f, "_listBoxProfile").SelectedIndex = 0;
                         TestUtil.Get<Button>(f, "_buttonOpen").PerformClick();
                     }
-                    else if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        // the file watcher's reload prompt, raised when the save dialog reads the folder
-                        f.DialogResult = DialogResult.No;
-                    }
                     else // the save dialog, with the dump's folder and name given by the form
                     {
                         TestUtil.Get<Button>(TestUtil.Get<SaveFileDialog>(form, "_SaveFileDialog"), "openSaveButton").PerformClick();
