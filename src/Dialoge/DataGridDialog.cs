@@ -230,13 +230,15 @@ namespace Diagdata.Dialoge
             {
                 _dataGridView.DataSource = value;
                 // Mono's grid takes no columns that are added to the table after binding, so the
-                // table is bound again when a row arrives while the grid lacks columns.
+                // table is bound again when a row arrives while the grid lacks columns; the column
+                // selection flags are sized then (Mono raises no DataComplete per row).
                 value.RowChanged += (sender, e) =>
                 {
                     if (_dataGridView.ColumnCount != value.Columns.Count)
                     {
                         _dataGridView.DataSource = null;
                         _dataGridView.DataSource = value;
+                        _selectedColumns = new bool[value.Columns.Count];
                     }
                 };
             }
@@ -359,8 +361,8 @@ namespace Diagdata.Dialoge
                 return;
             }
 
-            // The column selection flags are sized to the real column count here. Until then the
-            // array has a single entry.
+            // The column selection flags are sized to the real column count here (under Mono when
+            // the Table setter binds the table again).
             _selectedColumns = new bool[_dataGridView.ColumnCount];
 
             // Sorting is turned off so that row order keeps matching the colour map and the row
@@ -803,7 +805,7 @@ namespace Diagdata.Dialoge
         void ClearAllSelections()
         {
             // Only the first ColumnCount flags are reset. The array must be at least that long,
-            // which holds once DataComplete has resized it.
+            // which holds once DataComplete or the Table setter has resized it.
             for (int i = 0; i < _dataGridView.ColumnCount; i++)
             {
                 _selectedColumns[i] = false;

@@ -118,6 +118,22 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void ACellClickKeepsTheTableWindowAndCtrlFSelectsTheColumnFound()
+        {
+            using (var main = new MainForm(Copy("table.txt"), false))
+            {
+                main.OpenContextMenu("HLI", "Kanalspez. Control-Units");
+                DataGridDialog window = main.Click("_openCUTableToolStripMenuItem");
+
+                TestUtil.Call(window, "CellSelected", Grid(window), new DataGridViewCellEventArgs(1, 0));
+                TestUtil.Answering(f => { ((FindDialog)f).TextBox = "2"; f.AcceptButton.PerformClick(); },
+                    () => TestUtil.Call(window, "KeyDownEvent", Grid(window), new KeyEventArgs(Keys.Control | Keys.F)));
+
+                Assert.All(Grid(window).Rows.Cast<DataGridViewRow>(), r => Assert.True(r.Cells[2].Selected));
+            }
+        }
+
+        [Fact]
         public void AxisSpindleAndFunctionBlockTablesAreOfferedOnlyWithShowAll()
         {
             var items = new[]
