@@ -1784,17 +1784,21 @@ namespace Diagdata
             mFindWord = _FindWord.Checked;
         }
 
+        // Mono never delivers a Link drop (a file dropped under X11 comes as Copy), so Link is
+        // kept for Windows only.
+        private static readonly DragDropEffects mDropEffect = Environment.OSVersion.Platform == PlatformID.Win32NT ? DragDropEffects.Link : DragDropEffects.Copy;
+
         private void Form_DragOver(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
-                e.Effect = DragDropEffects.Link;
+                e.Effect = mDropEffect;
             else
                 e.Effect = DragDropEffects.None;
         }
 
         private void Form_DragDrop(object sender, DragEventArgs e)
         {
-            if ((e.Effect == DragDropEffects.Link) &&
+            if ((e.Effect == mDropEffect) &&
                  e.Data.GetDataPresent(DataFormats.FileDrop))
             {
                 String[] sFileNames = (String[])e.Data.GetData(DataFormats.FileDrop);

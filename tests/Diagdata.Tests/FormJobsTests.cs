@@ -228,13 +228,16 @@ namespace Diagdata.Tests
             string b = Copy("passes.txt", "b.txt");
             using (var w = new MainWindow())
             {
-                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { a }), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+                // as Mono drops a file from an X11 file manager: Copy is all it allows, and the drop
+                // carries the effect DragOver chose
+                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { a }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
                 w.Do("Form_DragOver", w.Form, drop);
+                Assert.Equal(DragDropEffects.Copy, drop.Effect);
                 w.Do("Form_DragDrop", w.Form, drop);
                 Assert.StartsWith("DiagData Analyse [a.txt", w.Form.Text);
 
                 // two files at once are not taken
-                var two = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { b, a }), 0, 0, 0, DragDropEffects.All, DragDropEffects.Link);
+                var two = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { b, a }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
                 w.Do("Form_DragDrop", w.Form, two);
                 Assert.StartsWith("DiagData Analyse [a.txt", w.Form.Text);
 
