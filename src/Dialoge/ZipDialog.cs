@@ -51,7 +51,7 @@ namespace Diagdata.Dialoge
                     string output = x.StandardOutput.ReadToEnd();
                     x.WaitForExit();
                     // The entries follow the line "----------"; each starts with "Path = " and a
-                    // folder has the line "Folder = +".
+                    // folder has the line "Folder = +" (.zip) or attributes starting with D (.7z).
                     int start = output.IndexOf("----------");
                     string entry = null;
                     foreach (string line in output.Substring(start < 0 ? 0 : start).Split('\n'))
@@ -62,7 +62,7 @@ namespace Diagdata.Dialoge
                             AddEntry(entry);
                             entry = l.Substring(7);
                         }
-                        else if (l == "Folder = +")
+                        else if (l == "Folder = +" || l.StartsWith("Attributes = D"))
                         {
                             entry = null;
                         }

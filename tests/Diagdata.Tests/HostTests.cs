@@ -138,9 +138,10 @@ namespace Diagdata.Tests
             SetRegistry(@"HKEY_LOCAL_MACHINE\SOFTWARE\7-Zip", "Path", Stub("7-Zip"));
             string entry = "host" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".txt";
             File.WriteAllText(Path.Combine(mDir, "a_first.txt"), "not a dump\n");
-            CopyDump("host_cycle.txt", entry);
+            // the dump in a folder: 7-Zip lists the folder itself as an entry too
+            CopyDump("host_cycle.txt", "logs/" + entry);
             string archive = Path.Combine(mDir, "Dumps.7z");
-            Run("7z", "a \"" + archive + "\" \"" + Path.Combine(mDir, "a_first.txt") + "\" \"" + Path.Combine(mDir, entry) + "\"");
+            Run("7z", "a \"" + archive + "\" \"" + Path.Combine(mDir, "a_first.txt") + "\" \"" + Path.Combine(mDir, "logs") + "\"");
 
             using (var form = ShowForm())
             {
@@ -149,11 +150,11 @@ namespace Diagdata.Tests
                 {
                     var list = TestUtil.Get<ListBox>(f, "_entryList");
                     listed = list.Items.Cast<string>().ToArray();
-                    list.SelectedItem = entry;
+                    list.SelectedItem = "logs/" + entry;
                     f.DialogResult = DialogResult.OK;
                 }, () => TestUtil.Call(form, "openFile", archive, true));
 
-                Assert.Equal(new[] { "a_first.txt", entry }, listed);
+                Assert.Equal(new[] { "a_first.txt", "logs/" + entry }, listed);
                 var reader = TestUtil.Get<FileReader>(form, "mFileReader");
                 Assert.Equal(Path.Combine(Path.GetTempPath(), entry), reader.Filename);
                 Assert.Contains("BAHNCycleProtocol", TestUtil.Get<RichTextBox>(form, "_TextEdit").Text);
