@@ -259,6 +259,8 @@ namespace Diagdata.Dialoge
             SaveFileDialog saveDialog = new SaveFileDialog();
 
             saveDialog.AddExtension = true;
+            // a plain name gets the filter's whole extension (Mono's dialog adds only ".profile" without it)
+            saveDialog.SupportMultiDottedExtensions = true;
             saveDialog.Filter = _fileFilter;
 
             if (saveDialog.ShowDialog() == DialogResult.OK)

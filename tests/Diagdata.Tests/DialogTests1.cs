@@ -109,7 +109,8 @@ namespace Diagdata.Tests
             table.Columns.Add("cycle");
             table.Columns.Add("time_stamp");
             table.Columns.Add("x");
-            string file = Path.Combine(TestUtil.TempDir(), "test.cycle.grid.profile");
+            string plain = Path.Combine(TestUtil.TempDir(), "test");
+            string file = plain + ".cycle.grid.profile";
 
             using (var window = new DataGridDialog(null, DataGridDialog.TableType.CYCLE_TABLE) { Table = table })
             {
@@ -119,7 +120,8 @@ namespace Diagdata.Tests
                 {
                     TreeView set = TestUtil.Get<TreeView>(dlg, "_columnsTreeViewSet");
                     set.Nodes[1].Checked = false;
-                    TestUtil.AnswerFileDialog(file, f => true);
+                    // saved under a plain name, it gets the filter's whole extension
+                    TestUtil.AnswerFileDialog(plain, f => true);
                     TestUtil.Call(dlg, "OnBtnClick_StoreProfile", dlg, EventArgs.Empty);
                 }
                 Assert.True(File.Exists(file));
