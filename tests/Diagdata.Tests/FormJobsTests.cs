@@ -283,6 +283,15 @@ namespace Diagdata.Tests
                 w.Open(dump);
                 // the watcher hands its event to the window's thread through the window's handle
                 TestUtil.Call(w.Form, "CreateHandle");
+                // lets the message loop run for up to n times 10 ms, until the text view shows the text
+                Action<int, string> waitFor = (n, text) =>
+                {
+                    for (int i = 0; i < n && !w.Text.Text.Contains(text); i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                };
 
                 TestUtil.Answering(f =>
                 {
@@ -290,42 +299,20 @@ namespace Diagdata.Tests
                     f.DialogResult = DialogResult.Yes;
                 }, () =>
                 {
-                    File.WriteAllText(dump, File.ReadAllText(dump).Replace("V3.1.3081.00", "V3.1.3082.00"));
-                    for (int i = 0; i < 1000 && !w.Text.Text.Contains("V3.1.3082.00"); i++)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(10);
-                    }
+                    // a read is no change (Linux reports every read as an access)
+                    File.ReadAllText(dump);
+                    waitFor(100, "V3.1.3082.00");
+                    Assert.Empty(prompts);
+                    // replaced as sed -i does it: a new file renamed over the dump
+                    Process.Start("sed", "-i s/3081/3082/ \"" + dump + "\"").WaitForExit();
+                    waitFor(1000, "V3.1.3082.00");
+                    Assert.Contains("V3.1.3082.00", w.Text.Text);
+                    File.WriteAllText(dump, File.ReadAllText(dump).Replace("V3.1.3082.00", "V3.1.3083.00"));
+                    waitFor(1000, "V3.1.3083.00");
                 });
 
                 Assert.Contains("Datei geändert", prompts);
-                Assert.Equal("Version - V3.1.3082.00", w.Tree(1).Nodes[0].Text);
-            }
-        }
-
-        [Fact]
-        public void ReadingTheOpenDumpAsksNothingButReplacingItAsSedDoesOffersAReload()
-        {
-            string dump = Copy("basic.txt");
-            var prompts = new List<string>();
-            using (var w = new MainWindow())
-            {
-                w.Settings.mDialogBoxVisible = true;
-                w.Open(dump);
-                TestUtil.Call(w.Form, "CreateHandle");
-                Action<int> wait = n => { for (int i = 0; i < n && prompts.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); } };
-
-                TestUtil.Answering(f => { prompts.Add(f.Text); f.DialogResult = DialogResult.No; }, () =>
-                {
-                    File.ReadAllText(dump);
-                    wait(100);
-                    Assert.Empty(prompts);
-                    // sed -i writes a new file and renames it over the dump
-                    Process.Start("sed", "-i s/3081/3082/ \"" + dump + "\"").WaitForExit();
-                    wait(1000);
-                });
-
-                Assert.Equal(new[] { "Datei geändert" }, prompts);
+                Assert.Equal("Version - V3.1.3083.00", w.Tree(1).Nodes[0].Text);
             }
         }
 
