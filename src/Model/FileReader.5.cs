@@ -162,7 +162,7 @@ namespace Diagdata.Model
                                         // share rises by about 6.
                                         double m = System.Convert.ToDouble( j) / numLineValues * 100.0 / end;
                                         // update progress bar
-                                        this.OnProgressUpdate( this, new EventArgInt( ( (findWinPhysical-1)*(100 / end)) + System.Convert.ToInt32( m)));
+                                        this.OnProgressUpdate( this, new EventArgInt( ( (win - start)*(100 / end)) + System.Convert.ToInt32( m)));
 
                                         j++;
 

@@ -107,6 +107,20 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void DisplayR2ExportOfChannelsTwoAndThreeWritesTheTableOfBoth()
+        {
+            Diagdata form = OpenForm("channels23.txt");
+            ShowAll(form);
+            string file = Path.Combine(TestUtil.TempDir(), "m.txt");
+            TestUtil.AnswerFileDialog(file, f => true);
+            TestUtil.Get<ToolStripMenuItem>(form, "_MenuDisplayR2Item").PerformClick();
+
+            // the progress bar counts the channels walked, not their numbers
+            Assert.Equal(" \"number\" \"state\"\n1  7  \n2  8  \n\n\n", File.ReadAllText(Path.Combine(Path.GetDirectoryName(file), "m.3.txt")));
+            Assert.Equal(0, TestUtil.Get<ErrorHandler>(form, "_Err").ErrorLevel);
+        }
+
+        [Fact]
         public void DisplayR2ExportSkipsChannelsAboveTheCountAndReportsASectionWithoutHeader()
         {
             TestUtil.Opened o = TestUtil.Open(TestUtil.Dump("analysis.txt"));
