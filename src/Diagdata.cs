@@ -1335,7 +1335,7 @@ namespace Diagdata
             TagInfo tagInfo = mFileReader.getTagTokens(tag.ToString());
             if (tagInfo.P1 != -1)
             {
-                openDisplay_R3(isChannel,tagInfo.P1);
+                openDisplay_R3(isChannel, isChannel ? mFileReader.mChannelIndexTable.FirstOrDefault(x => x.Value == tagInfo.P1).Key : tagInfo.P1);
             }
         }
 

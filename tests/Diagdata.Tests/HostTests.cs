@@ -230,6 +230,32 @@ namespace Diagdata.Tests
             }
         }
 
+        /// <summary>
+        /// Selects the first cycle node and clicks its context item Display R3: the save dialog is
+        /// answered with the dump's folder and name, the first profile is opened.
+        /// </summary>
+        static void PlotFromCycleNode(Diagdata form)
+        {
+            TestUtil.Get<TreeView>(form, "_TreeView1").SelectedNode = CycleNode(form);
+            TestUtil.Answering(f =>
+            {
+                if (f is PlotProfilDialog)
+                {
+                    TestUtil.Get<ListBox>(f, "_listBoxProfile").SelectedIndex = 0;
+                    TestUtil.Get<Button>(f, "_buttonOpen").PerformClick();
+                }
+                else if (f.GetType().Name == "MessageBoxForm")
+                {
+                    // the file watcher's reload prompt, raised when the save dialog reads the folder
+                    f.DialogResult = DialogResult.No;
+                }
+                else // the save dialog, with the dump's folder and name given by the form
+                {
+                    TestUtil.Get<Button>(TestUtil.Get<SaveFileDialog>(form, "_SaveFileDialog"), "openSaveButton").PerformClick();
+                }
+            }, () => TestUtil.Get<ToolStripMenuItem>(form, "_openDisplayR3ToolStripMenuItem").PerformClick());
+        }
+
         [Fact]
         public void DisplayR3ExportsTheChannelsCycleProtocolAndStartsThePlottingProgram()
         {
@@ -240,25 +266,7 @@ namespace Diagdata.Tests
             using (var form = ShowForm())
             {
                 TestUtil.Call(form, "openFile", CopyDump("host_cycle.txt", "r3.txt"), true);
-                TestUtil.Get<TreeView>(form, "_TreeView1").SelectedNode = CycleNode(form);
-
-                TestUtil.Answering(f =>
-                {
-                    if (f is PlotProfilDialog)
-                    {
-                        TestUtil.Get<ListBox>(f, "_listBoxProfile").SelectedIndex = 0;
-                        TestUtil.Get<Button>(f, "_buttonOpen").PerformClick();
-                    }
-                    else if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        // the file watcher's reload prompt, raised when the save dialog reads the folder
-                        f.DialogResult = DialogResult.No;
-                    }
-                    else // the save dialog, with the dump's folder and name given by the form
-                    {
-                        TestUtil.Get<Button>(TestUtil.Get<SaveFileDialog>(form, "_SaveFileDialog"), "openSaveButton").PerformClick();
-                    }
-                }, () => TestUtil.Get<ToolStripMenuItem>(form, "_openDisplayR3ToolStripMenuItem").PerformClick());
+                PlotFromCycleNode(form);
 
                 string report = WaitForFile(log, "header:");
                 string exported = Path.Combine(mDir, "r3.1.txt");
@@ -267,6 +275,21 @@ namespace Diagdata.Tests
                 Assert.Equal(" \"number\" \"state\" \"pos\"\n1  2  16  \n2  3  17  \n\n\n", File.ReadAllText(exported));
             }
             Environment.SetEnvironmentVariable("DISPLAYR3_LOG", null);
+        }
+
+        [Fact]
+        public void DisplayR3FromTheCycleNodeOfChannel2ExportsThatChannelsTable()
+        {
+            SetRegistry(@"HKEY_CURRENT_USER\Software\GALVOTIX\DisplayR3", "", Stub("DisplayR3/DisplayR3"));
+
+            using (var form = ShowForm())
+            {
+                TestUtil.Call(form, "openFile", CopyDump("channels23.txt", "r3.txt"), true);
+                // channels 2 and 3: the node of Kanal2 exports table index 1, the physical channel 2
+                PlotFromCycleNode(form);
+
+                Assert.Equal(" \"number\" \"state\"\n1  2  \n2  3  \n\n\n", File.ReadAllText(Path.Combine(mDir, "r3.2.txt")));
+            }
         }
     }
 }
