@@ -1317,7 +1317,7 @@ namespace Diagdata.Model
                         {
                             AxisAttributes masterAxisData = _iAchsNrArray[axisData.ax_couplingmaster[idx]];
 
-                            ittNode = new IndexTreeNode("<- " + GetTranslatedString("Log. Achse") + axisData.ax_couplingmaster[idx] + " (" + axisData.ChannelLinkToString() + "): " + axisData.GetCouplingMode(idx));
+                            ittNode = new IndexTreeNode("<- " + GetTranslatedString("Log. Achse") + axisData.ax_couplingmaster[idx] + " (" + masterAxisData.ChannelLinkToString() + "): " + axisData.GetCouplingMode(idx));
                             ittNode.Position = _sTextEdit.IndexOf("coupling[", axisData.fileIndex);
                             ittNode.selectLine = true;
                             nodecollest_2.Add(ittNode);

@@ -70,6 +70,18 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void AxisCouplingShowsTheMastersChannel()
+        {
+            var o = TestUtil.Open(TestUtil.Dump("channels23.txt"));
+            var root = new TreeView().Nodes.Add("Achskonfiguration");
+            o.Reader.AnalyseAxisConfig(root.Nodes);
+
+            // axis 4 (channel 3) is coupled to axis 1 (channel 2)
+            var slave = TestUtil.FindPath(root.Nodes, "Achskopplung", "Log. Achse4 (3)");
+            Assert.StartsWith("<- Log. Achse1 (2): ", Assert.Single(slave.Nodes.Cast<TreeNode>()).Text);
+        }
+
+        [Fact]
         public void OldDumpGivesTheSpindleCommandNodes()
         {
             var o = TestUtil.Open(TestUtil.Dump("passes_old.txt"));
