@@ -362,7 +362,7 @@ namespace Diagdata.Model
             _TreeNodeFilter.Add(typeof(MHFunctionTrace), new FilterTreeNode("M/H-Funktion Rückmeldung", typeof(MHFunctionTrace), false, Color.Black));
             _TreeNodeFilter.Add(typeof(BlockCountTrace), new FilterTreeNode("DecoderTrace", typeof(BlockCountTrace), false, Color.Black));
             _TreeNodeFilter.Add(typeof(SpindleBufferInfo), new FilterTreeNode("Spindelbuffer", typeof(SpindleBufferInfo), false, Color.BlueViolet));
-            _TreeNodeFilter.Add(typeof(MSG_Trace), new FilterTreeNode("Message", typeof(MSG_Trace), false, Color.Black));
+            _TreeNodeFilter.Add(typeof(MSG_Trace), new FilterTreeNode("Message", typeof(MSG_Trace), true, Color.Black));
         }
 
         public void AnalyseTimestamps(TreeNodeCollection treeNodes, ref Settings settings)

@@ -86,9 +86,12 @@ namespace Diagdata.Model
       ref Settings settings)
     {
       List<TimeAndIndex> traceList = new List<TimeAndIndex>();
-      // Messages have no filter and are always listed.
-      foreach (MSG_Trace msg_Trace in _MsgTrace)
-        traceList.Add((TimeAndIndex) msg_Trace);
+      // Messages are listed while their "Message" filter node is ticked.
+      if (TimeStampEnabled(typeof (MSG_Trace), nodecollTV_2))
+      {
+        foreach (MSG_Trace msg_Trace in _MsgTrace)
+          traceList.Add((TimeAndIndex) msg_Trace);
+      }
       if (TimeStampEnabled(typeof (MCMHistory), nodecollTV_2))
       {
         foreach (MCMHistory mcmHistory in _MCMTrace)

@@ -78,6 +78,23 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void UntickedMessageFilterHidesTheMessages()
+        {
+            var o = TestUtil.Open(TestUtil.Dump("traces.txt"));
+            var root = AnalyseRoot("Zeitstempel", nodes => o.Reader.AnalyseTimestamps(nodes, ref o.Settings));
+            TreeNode events = TestUtil.FindPath(root.Nodes, "Echtzeitereignisse");
+            TreeNode sources = events.Nodes[0];
+            Assert.Contains(Texts(events), t => t.Contains("#MSG["));
+
+            // "Message" unticked and the list filtered again, as the form does
+            sources.Nodes.Cast<TreeNode>().Single(n => n.Text == "Message").Checked = false;
+            events.Nodes.Clear();
+            events.Nodes.Add(sources);
+            o.Reader.FilterAllTimeStamps(events.Nodes, root.TreeView.Font, ref o.Settings);
+            Assert.DoesNotContain(Texts(events), t => t.Contains("#MSG["));
+        }
+
+        [Fact]
         public void AxesUsageShowsChannelSuspendAndUnsuspend()
         {
             var o = TestUtil.Open(TestUtil.Dump("traces.txt"));
