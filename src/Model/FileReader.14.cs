@@ -50,6 +50,9 @@ namespace Diagdata.Model
 		
 		public void AnalyseAxesUsage(TreeNodeCollection tvNodes)
 		{
+			if (NoData(tvNodes)) {
+				return;
+			}
 			// Erfassung Achsenverwaltung
 			
 			// Zusammenbau der verschiedenen Trace-Typen

@@ -106,6 +106,14 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void AxesUsageBeforeAnyDumpIsOpenedShowsNothing()
+        {
+            // the form's reader before a dump is read
+            var root = AnalyseRoot("Achsnutzung", nodes => new FileReader(IntPtr.Size == 8).AnalyseAxesUsage(nodes));
+            Assert.Empty(root.Nodes);
+        }
+
+        [Fact]
         public void CombinedFktSetHasNoEmptyFolders()
         {
             string dir = TestUtil.TempDir();
