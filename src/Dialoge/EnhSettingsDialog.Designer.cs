@@ -351,7 +351,6 @@ namespace Diagdata.Dialoge
             // _buttonOK
             // 
             resources.ApplyResources(this._buttonOK, "_buttonOK");
-            this._buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this._buttonOK.Name = "_buttonOK";
             this._buttonOK.UseVisualStyleBackColor = true;
             this._buttonOK.Click += new System.EventHandler(this.main_OnSaveClose);
@@ -673,7 +672,7 @@ namespace Diagdata.Dialoge
                 }
             }
 
-            Close();
+            DialogResult = DialogResult.OK;
         }
 
         private void main_OnAbortClose(object sender, System.EventArgs e)

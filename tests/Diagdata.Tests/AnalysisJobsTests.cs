@@ -49,7 +49,7 @@ namespace Diagdata.Tests
         /// files under ~/.mono/registry and fixes that folder at its first use, so the tests move it to
         /// a folder of their own and back; returns the folder used before.
         /// </summary>
-        static string UserStore(string folder)
+        internal static string UserStore(string folder)
         {
             const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
             Type handler = typeof(Registry).Assembly.GetType("Microsoft.Win32.KeyHandler");

@@ -19,15 +19,26 @@ namespace Diagdata.Tests
     public class DialogTests1 : IDisposable
     {
         readonly CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
+        readonly string _userStore;
 
         public DialogTests1()
         {
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("de");
+            // the main window's settings are written to a registry folder of the test's own
+            _userStore = AnalysisJobsTests.UserStore(Path.Combine(TestUtil.TempDir(), "registry"));
         }
 
         public void Dispose()
         {
+            AnalysisJobsTests.UserStore(_userStore);
             Thread.CurrentThread.CurrentUICulture = _uiCulture;
+        }
+
+        /// <summary>Einstellungen in the main window, the settings dialog answered by answer</summary>
+        static void ChangeSettings(Diagdata form, Action<Form> answer)
+        {
+            TestUtil.OnNextModal(f => f is EnhSettingsDialog, answer);
+            TestUtil.Call(form, "ChangeSettings", null, EventArgs.Empty);
         }
 
 
@@ -69,6 +80,26 @@ namespace Diagdata.Tests
                 TestUtil.Call(dlg, "main_OnSaveClose", dlg, EventArgs.Empty);
                 Assert.Equal("Falsche Programmparameter", caption);
                 Assert.True(dlg.Visible);
+            }
+        }
+
+        [Fact]
+        public void SettingsOkWithoutBothFileParametersKeepsTheDialogAndTheRegistry()
+        {
+            using (var form = new Diagdata())
+            {
+                string caption = null;
+                ChangeSettings(form, dlg =>
+                {
+                    ((EnhSettingsDialog)dlg).CompareProgPath = "/usr/bin/diff";
+                    ((EnhSettingsDialog)dlg).CompareCmdLine = "%1 only";
+                    TestUtil.OnNextModal(f => !(f is EnhSettingsDialog), box => { caption = box.Text; box.Close(); });
+                    ((Button)dlg.AcceptButton).PerformClick();
+                    // still open: closing it now gives Cancel
+                    dlg.Close();
+                });
+                Assert.Equal("Falsche Programmparameter", caption);
+                Assert.Null(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Compare", "CommandLine", null));
             }
         }
 
