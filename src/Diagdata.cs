@@ -2787,7 +2787,7 @@ namespace Diagdata
 
         private void ChangeSettings(object sender, EventArgs e)
         {
-            EnhSettingsDialog dlg = new EnhSettingsDialog(mSettings);
+            EnhSettingsDialog dlg = new EnhSettingsDialog(new Settings(mSettings) { PwTokens = new List<Settings.PwToken>(mSettings.PwTokens) });
             if (DialogResult.OK == dlg.ShowDialog())
             {
                 // The old settings are disposed before the dialog's new ones replace them. The

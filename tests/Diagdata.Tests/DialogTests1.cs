@@ -104,6 +104,21 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void SettingsCancelKeepsTheOldTickToDate()
+        {
+            using (var form = new Diagdata())
+            {
+                ChangeSettings(form, dlg =>
+                {
+                    TestUtil.Get<CheckBox>(dlg, "_checkBoxTimeStamp").Checked = true;
+                    TestUtil.Get<CheckBox>(dlg, "_checkBoxDateTime").Checked = true;
+                    TestUtil.Get<Button>(dlg, "_buttonCancel").PerformClick();
+                });
+                Assert.False(TestUtil.Get<Settings>(form, "mSettings").TickToDateEnabled);
+            }
+        }
+
+        [Fact]
         public void VEOverviewTogglesBetweenNameAndAddressOrder()
         {
             TestUtil.Opened o = TestUtil.Open(TestUtil.Dump("dlgF_ve.txt"));
