@@ -211,9 +211,9 @@ namespace Diagdata.Model
                     return false;
                 }
             }
-            // The +2 skips the tag text and the two characters after it, so firstPos points at the
-            // section content.
-            firstPos = startTag.Index + startTag.ToString().Length + 2;
+            // The +1 skips the tag text and its line end, so firstPos points at the first character
+            // of the line after the tag.
+            firstPos = startTag.Index + startTag.ToString().Length + 1;
             lastPos = nextTag.Index;
             return true;
         }

@@ -224,9 +224,9 @@ namespace Diagdata.Tests
 
                 Assert.Equal(string.Join("|", tree.Nodes.Cast<TreeNode>().Select(n => n.Text)), offered);
                 string[] files = WaitForFile(argsFile, "end\n").Split('\n');
-                // the blocks of both nodes (the content below each tag line)
-                Assert.Contains("1  2  0x10\n2  3  0x11\n", File.ReadAllText(files[0]));
-                Assert.Contains("_CHANNEL:                  0x00000000\n", File.ReadAllText(files[1]));
+                // the blocks of both nodes (the content below each tag line), first lines whole
+                Assert.StartsWith(" \"number\" \"state\" \"pos\"\n1  2  0x10\n2  3  0x11\n", File.ReadAllText(files[0]));
+                Assert.StartsWith("BF_CHANNEL:                  0x00000000\n", File.ReadAllText(files[1]));
             }
         }
 
