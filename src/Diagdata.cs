@@ -1335,7 +1335,7 @@ namespace Diagdata
             TagInfo tagInfo = mFileReader.getTagTokens(tag.ToString());
             if (tagInfo.P1 != -1)
             {
-                openDisplay_R3(isChannel,tagInfo.P1);
+                openDisplay_R3(isChannel, isChannel ? mFileReader.mChannelIndexTable.FirstOrDefault(x => x.Value == tagInfo.P1).Key : tagInfo.P1);
             }
         }
 
@@ -2791,7 +2791,7 @@ namespace Diagdata
 
         private void ChangeSettings(object sender, EventArgs e)
         {
-            EnhSettingsDialog dlg = new EnhSettingsDialog(mSettings);
+            EnhSettingsDialog dlg = new EnhSettingsDialog(new Settings(mSettings) { PwTokens = new List<Settings.PwToken>(mSettings.PwTokens) });
             if (DialogResult.OK == dlg.ShowDialog())
             {
                 // The old settings are disposed before the dialog's new ones replace them. The

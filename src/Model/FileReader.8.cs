@@ -211,9 +211,9 @@ namespace Diagdata.Model
                     return false;
                 }
             }
-            // The +2 skips the tag text and the two characters after it, so firstPos points at the
-            // section content.
-            firstPos = startTag.Index + startTag.ToString().Length + 2;
+            // The +1 skips the tag text and its line end, so firstPos points at the first character
+            // of the line after the tag.
+            firstPos = startTag.Index + startTag.ToString().Length + 1;
             lastPos = nextTag.Index;
             return true;
         }
@@ -362,7 +362,7 @@ namespace Diagdata.Model
             _TreeNodeFilter.Add(typeof(MHFunctionTrace), new FilterTreeNode("M/H-Funktion Rückmeldung", typeof(MHFunctionTrace), false, Color.Black));
             _TreeNodeFilter.Add(typeof(BlockCountTrace), new FilterTreeNode("DecoderTrace", typeof(BlockCountTrace), false, Color.Black));
             _TreeNodeFilter.Add(typeof(SpindleBufferInfo), new FilterTreeNode("Spindelbuffer", typeof(SpindleBufferInfo), false, Color.BlueViolet));
-            _TreeNodeFilter.Add(typeof(MSG_Trace), new FilterTreeNode("Message", typeof(MSG_Trace), false, Color.Black));
+            _TreeNodeFilter.Add(typeof(MSG_Trace), new FilterTreeNode("Message", typeof(MSG_Trace), true, Color.Black));
         }
 
         public void AnalyseTimestamps(TreeNodeCollection treeNodes, ref Settings settings)

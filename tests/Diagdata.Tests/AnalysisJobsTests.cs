@@ -49,7 +49,7 @@ namespace Diagdata.Tests
         /// files under ~/.mono/registry and fixes that folder at its first use, so the tests move it to
         /// a folder of their own and back; returns the folder used before.
         /// </summary>
-        static string UserStore(string folder)
+        internal static string UserStore(string folder)
         {
             const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
             Type handler = typeof(Registry).Assembly.GetType("Microsoft.Win32.KeyHandler");
@@ -104,6 +104,20 @@ namespace Diagdata.Tests
             Assert.Equal(" \"number\" \"time_stamp\" \"state\" \"path_vel\"", lines[0]);
             Assert.Equal("1  1000  3  16  ", lines[1]);
             Assert.Equal("2  1001  3  17  ", lines[2]);
+        }
+
+        [Fact]
+        public void DisplayR2ExportOfChannelsTwoAndThreeWritesTheTableOfBoth()
+        {
+            Diagdata form = OpenForm("channels23.txt");
+            ShowAll(form);
+            string file = Path.Combine(TestUtil.TempDir(), "m.txt");
+            TestUtil.AnswerFileDialog(file, f => true);
+            TestUtil.Get<ToolStripMenuItem>(form, "_MenuDisplayR2Item").PerformClick();
+
+            // the progress bar counts the channels walked, not their numbers
+            Assert.Equal(" \"number\" \"state\"\n1  7  \n2  8  \n\n\n", File.ReadAllText(Path.Combine(Path.GetDirectoryName(file), "m.3.txt")));
+            Assert.Equal(0, TestUtil.Get<ErrorHandler>(form, "_Err").ErrorLevel);
         }
 
         [Fact]
