@@ -175,6 +175,7 @@ namespace Diagdata.Model
                 {
                     File.Delete(_sPath);
                 }
+                _sPath = "";
                 return;
             }
 
@@ -210,6 +211,7 @@ namespace Diagdata.Model
             {
             }
             _pData.Clear();
+            _sPath = "";
         }
 
 

@@ -485,6 +485,24 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void TheTagFileSurvivesCloseAndExit()
+        {
+            string dump = Copy("basic.txt");
+            File.WriteAllText(dump + ".tag",
+                "<Taglist Version=\"1.0\"><Tag Name=\"A\" Label=\"CNC\" SearchString=\"Version CNC  : V3.1.3081.00\" Position=\"47\" /></Taglist>");
+            using (var w = new MainWindow())
+            {
+                w.Open(dump);
+                w.Click("CloseFile");
+                // Beenden closes the window, whose FormClosing handler saves the bookmarks again
+                TestUtil.Call(w.Form, "CreateHandle");
+                w.Click("Exit");
+
+                Assert.True(File.Exists(dump + ".tag"));
+            }
+        }
+
+        [Fact]
         public void AnUnreadableTagFileLeavesTheDumpWithoutBookmarks()
         {
             string dump = Copy("basic.txt");
