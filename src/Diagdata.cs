@@ -2093,7 +2093,8 @@ namespace Diagdata
             {
                 storedPosition = _TextEdit2.SelectionStart;
             }
-            openFile(mFileReader.Filename, reInit);
+            // A combined set is joined again from the file the user chose (the newest recent file).
+            openFile(mActReadMode != FileReader.ReadMode.DEFAULT ? (string)mLastOpendFiles[0] : mFileReader.Filename, reInit);
             // After a reinitialising openFile the node list is empty, so the rebuilt nodes take
             // the place of the old ones.
             mSelectedNodeList.AddRange(NodeSelectionList(nodeSelectionText));

@@ -268,6 +268,25 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void ReloadOfACombinedSetReadsItsChangedPartAgain()
+        {
+            string dec = Copy("tabledec02.fkt", "tabledec02.fkt");
+            string ipo = Path.Combine(Path.GetDirectoryName(dec), "tableipo02.fkt");
+            File.Copy(TestUtil.Dump("tableipo02.fkt"), ipo);
+            using (var w = new MainWindow())
+            {
+                w.Open(dec);
+                File.WriteAllText(ipo, File.ReadAllText(ipo).Replace("NC_MOVE_LIN", "NC_MOVE_CIRC"));
+
+                w.Click("ReloadFile");
+
+                Assert.Contains("NC_MOVE_CIRC", w.Text.Text);
+                // the chosen file, not the temp file it was joined into, heads the recent files
+                Assert.Equal(dec, Registry.GetValue(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Files", "1", null));
+            }
+        }
+
+        [Fact]
         public void AChangeOnDiskOffersAReloadThatReadsTheFileAgain()
         {
             string dump = Copy("basic.txt");
