@@ -1977,6 +1977,7 @@ namespace Diagdata
                     break;
                 default:
                     // A plain dump is read directly and is the only watched file.
+                    mActReadMode = FileReader.ReadMode.DEFAULT;
                     includedFileNames = includedFileNames.Append(selFileName);
                     readFileName = selFileName;
                     break;

@@ -244,5 +244,21 @@ namespace Diagdata.Tests
                 Assert.Equal(new[] { " |[NC_MOVE_LIN]|-|-|-|[NC_MOVE_LIN]", " |[NC_TECHNO]|-|-|-|-" }, Rows(window, 0, 6));
             }
         }
+
+        [Fact]
+        public void APlainDumpAfterACombinedSetOffersNoComparison()
+        {
+            using (var main = new MainForm(Copy("tabledec02.fkt", "tableipo02.fkt"), true))
+            {
+                // the first open's worker that closes the child windows ends through the message loop
+                for (var worker = TestUtil.Get<BackgroundWorker>(main.Form, "mBackgroundCloseChild"); worker.IsBusy; )
+                    Application.DoEvents();
+                TestUtil.Call(main.Form, "openFile", Copy("table.txt"), true);
+                main.OpenContextMenu("Kanal1", "BAHN", "Funktionssaetze");
+
+                Assert.True(main.Offers("_openFktBlockTableToolStripMenuItem"));
+                Assert.False(main.Offers("_openCompAllFktBlocksTable"));
+            }
+        }
     }
 }
