@@ -622,7 +622,7 @@ namespace Diagdata.Model
 		{
 			IndexTreeNode node;
 			int pos = 0;
-			if (NoData(treeView))
+			if (NoData(treeView) || findString.Length == 0)
 				return;
 			try {
 				while (true) {

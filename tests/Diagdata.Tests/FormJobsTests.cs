@@ -415,6 +415,20 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void AnEmptyFindAllReturnsWithoutAHit()
+        {
+            using (var w = new MainWindow())
+            {
+                w.Open(TestUtil.Dump("basic.txt"));
+                w.Get<ComboBox>("_FindField").Text = "";
+
+                w.Click("findOK");
+
+                Assert.Empty(w.Tree(2).Nodes);
+            }
+        }
+
+        [Fact]
         public void FindAllHonoursCaseAndWholeWordAndKeepsAHistory()
         {
             using (var w = new MainWindow())
