@@ -2409,7 +2409,7 @@ namespace Diagdata
             if (selectedNode == null)
             {
                 // With nothing selected, the search starts from the first top-level node.
-                selectedNode = actTreeView.Nodes[0];
+                selectedNode = actTreeView.Nodes.Count > 0 ? actTreeView.Nodes[0] : null;
             }
             if (selectedNode == null)
             {
@@ -2425,7 +2425,7 @@ namespace Diagdata
             {
                 selectedNode = selectedNode.NextTreeNode();
             }
-            selectedNode = HelperClass.NodeOfString(actTreeView, selectedNode, mFindString, mFindCaseSensitiv, mFindWord, mFindUpwards, mFindRegularExpression);
+            selectedNode = selectedNode == null ? null : HelperClass.NodeOfString(actTreeView, selectedNode, mFindString, mFindCaseSensitiv, mFindWord, mFindUpwards, mFindRegularExpression);
             if (selectedNode != null)
             {
                 actTreeView.SelectedNode = selectedNode;

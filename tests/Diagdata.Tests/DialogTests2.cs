@@ -87,6 +87,28 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void F3AtTheTreesLastNodeGoesOnFromItsStartAndFindsNothingInAnEmptyTree()
+        {
+            using (Diagdata form = OpenForm("basic.txt"))
+            {
+                var tree = TestUtil.Get<TreeView>(form, "_TreeView1");
+                KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
+                {
+                    dlg.TextBox = "Version";
+                    TestUtil.Get<ComboBox>(dlg, "_SearchSource").SelectedIndex = 1;
+                    dlg.AcceptButton.PerformClick();
+                });
+                tree.SelectedNode = TestUtil.Flatten(tree.Nodes).Last();
+
+                TestUtil.Call(form, "keyDown", tree, new KeyEventArgs(Keys.F3));
+                Assert.Same(tree.Nodes[0], tree.SelectedNode);
+                // the bookmark tree (Lesezeichen tab) is empty
+                TestUtil.Get<TabControl>(form, "_TabControl").SelectedIndex = 2;
+                TestUtil.Call(form, "keyDown", tree, new KeyEventArgs(Keys.F3));
+            }
+        }
+
+        [Fact]
         public void GoToLineMovesTheCaretToTheStartOfThatLine()
         {
             using (Diagdata form = OpenForm("basic.txt"))
