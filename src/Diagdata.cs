@@ -2570,6 +2570,11 @@ namespace Diagdata
             int line = currentTextEdit.GetLineFromCharIndex(startPosition);
             int firstCharIndex = currentTextEdit.GetFirstCharIndexFromLine(line);
             int charNewPosition = currentTextEdit.GetFirstCharIndexFromLine(line + 1) - 1;
+            // On the last line the next line's start is -1: the line ends at the text's end.
+            if (charNewPosition == -2)
+            {
+                charNewPosition = currentTextEdit.TextLength;
+            }
             // The bookmark takes the caret line's text without the line break. The group is found
             // by exact name; a new group is created when none matches.
             String searchString = mFileReader._sTextEdit.Substring(firstCharIndex, charNewPosition - firstCharIndex);

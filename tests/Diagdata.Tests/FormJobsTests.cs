@@ -500,6 +500,23 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void InsertOnTheTextsLastLineAddsItsBookmark()
+        {
+            string dump = Copy("basic.txt");
+            File.WriteAllText(dump, File.ReadAllText(dump).TrimEnd());
+            using (var w = new MainWindow())
+            {
+                w.Open(dump);
+                // Ctrl+End
+                w.Text.Select(w.Text.TextLength, 0);
+
+                w.Do("keyDown", w.Text, new KeyEventArgs(Keys.Insert));
+
+                Assert.Equal(new[] { "End of protocol: 14.12.2026 10:20:31" }, Texts(w.Tree(4).Nodes[0].Nodes));
+            }
+        }
+
+        [Fact]
         public void DeletingTheLastBookmarkRemovesTheTagFileOnClose()
         {
             string dump = Copy("basic.txt");
