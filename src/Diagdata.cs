@@ -3069,6 +3069,12 @@ namespace Diagdata
             }
             try
             {
+                // A node that is selected already raises no AfterSelect (e.g. after a click on
+                // another node's [+]), so its text is shown here.
+                if (treeView.SelectedNode == mSelectedNodeList[mSelectedNode])
+                {
+                    selectNodeInView((IndexTreeNode)mSelectedNodeList[mSelectedNode]);
+                }
                 treeView.SelectedNode = (TreeNode)mSelectedNodeList[mSelectedNode];
             }
             catch { }

@@ -624,6 +624,26 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void BackAfterAClickOnABranchsPlusReturnsToTheSelectedNode()
+        {
+            using (var w = new MainWindow())
+            {
+                w.Open(TestUtil.Dump("passes.txt"));
+                TreeView tree = w.Tree(1);
+                var axis = (IndexTreeNode)TestUtil.FindPath(tree.Nodes, "LR", "Achsspez. Diagnosedaten", "Log. Achse1");
+                tree.SelectedNode = axis;
+                // a click on the [+] of another branch shows its text but leaves the selection
+                TreeNode branch = TestUtil.FindPath(tree.Nodes, "Fehlermeldungen", "Nach Funktionsgruppen");
+                TestUtil.Call(tree, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(branch, MouseButtons.Left, 1, 0, 0));
+                Assert.NotEqual(axis.Position, w.Text.SelectionStart);
+
+                w.Click("NodeSelectionBackward");
+
+                Assert.Equal(axis.Position, w.Text.SelectionStart);
+            }
+        }
+
+        [Fact]
         public void ANewSelectionDropsTheForwardEntriesAndAReloadKeepsTheHistory()
         {
             using (var w = new MainWindow())
