@@ -129,6 +129,26 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void GoToAndFindDialogsOpenWithTheFocusInTheirInputBox()
+        {
+            using (Diagdata form = OpenForm("basic.txt"))
+            {
+                string[] focused = new string[2];
+                KeysWithDialog<GoToDialog>(form, Keys.Control | Keys.G, dlg =>
+                {
+                    focused[0] = dlg.ActiveControl?.Name;
+                    dlg.Close();
+                });
+                KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
+                {
+                    focused[1] = dlg.ActiveControl?.Name;
+                    dlg.Close();
+                });
+                Assert.Equal(new[] { "_TextBox", "_Textbox" }, focused);
+            }
+        }
+
+        [Fact]
         public void GoToLineWithoutANumberReportsMSG10AndLeavesTheCaret()
         {
             var form = new Diagdata();
