@@ -36,6 +36,14 @@ namespace Diagdata.Tests
             TestUtil.Call(form, "keyDown", TestUtil.Get<RichTextBox>(form, "_TextEdit"), new KeyEventArgs(keys));
         }
 
+        /// <summary>Ctrl+F with "Suchen in: Baum", answered with Suchen</summary>
+        static void FindInTree(Diagdata form, string text) => KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
+        {
+            dlg.TextBox = text;
+            TestUtil.Get<ComboBox>(dlg, "_SearchSource").SelectedIndex = 1;
+            dlg.AcceptButton.PerformClick();
+        });
+
         static Diagdata OpenForm(string dump)
         {
             var form = new Diagdata();
@@ -76,12 +84,7 @@ namespace Diagdata.Tests
             using (Diagdata form = OpenForm("basic.txt"))
             {
                 var tree = TestUtil.Get<TreeView>(form, "_TreeView1");
-                KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
-                {
-                    dlg.TextBox = "BF Status";
-                    TestUtil.Get<ComboBox>(dlg, "_SearchSource").SelectedIndex = 1;
-                    dlg.AcceptButton.PerformClick();
-                });
+                FindInTree(form, "BF Status");
                 Assert.Equal("BF Status", tree.SelectedNode?.Text);
             }
         }
@@ -92,12 +95,7 @@ namespace Diagdata.Tests
             using (Diagdata form = OpenForm("basic.txt"))
             {
                 var tree = TestUtil.Get<TreeView>(form, "_TreeView1");
-                KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
-                {
-                    dlg.TextBox = "Version";
-                    TestUtil.Get<ComboBox>(dlg, "_SearchSource").SelectedIndex = 1;
-                    dlg.AcceptButton.PerformClick();
-                });
+                FindInTree(form, "Version");
                 tree.SelectedNode = TestUtil.Flatten(tree.Nodes).Last();
 
                 TestUtil.Call(form, "keyDown", tree, new KeyEventArgs(Keys.F3));

@@ -319,7 +319,7 @@ namespace Diagdata.Tests
         }
 
         [Fact]
-        public void CloseClearsTreesAndTextsAndSavesTheBookmarks()
+        public void CloseClearsTreesAndTextsAndSavesTheBookmarksThatExitKeeps()
         {
             string dump = Copy("passes.txt");
             using (var w = new MainWindow())
@@ -340,6 +340,10 @@ namespace Diagdata.Tests
                 Assert.Equal("", w.Get<RichTextBox>("_TextEdit2").Text);
                 Assert.False(w.Get<ToolStripItem>("_MenuReloadItem").Enabled);
                 Assert.Contains("SearchString=\"Version CNC  : V3.1.3081.00\"", File.ReadAllText(dump + ".tag"));
+                // Beenden then closes the window, whose FormClosing handler saves again: the file stays
+                TestUtil.Call(w.Form, "CreateHandle");
+                w.Click("Exit");
+                Assert.True(File.Exists(dump + ".tag"));
             }
         }
 
@@ -531,24 +535,6 @@ namespace Diagdata.Tests
                 w.Click("CloseFile");
 
                 Assert.False(File.Exists(dump + ".tag"));
-            }
-        }
-
-        [Fact]
-        public void TheTagFileSurvivesCloseAndExit()
-        {
-            string dump = Copy("basic.txt");
-            File.WriteAllText(dump + ".tag",
-                "<Taglist Version=\"1.0\"><Tag Name=\"A\" Label=\"CNC\" SearchString=\"Version CNC  : V3.1.3081.00\" Position=\"47\" /></Taglist>");
-            using (var w = new MainWindow())
-            {
-                w.Open(dump);
-                w.Click("CloseFile");
-                // Beenden closes the window, whose FormClosing handler saves the bookmarks again
-                TestUtil.Call(w.Form, "CreateHandle");
-                w.Click("Exit");
-
-                Assert.True(File.Exists(dump + ".tag"));
             }
         }
 
