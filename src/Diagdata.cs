@@ -1981,6 +1981,7 @@ namespace Diagdata
                     break;
                 default:
                     // A plain dump is read directly and is the only watched file.
+                    mActReadMode = FileReader.ReadMode.DEFAULT;
                     includedFileNames = includedFileNames.Append(selFileName);
                     readFileName = selFileName;
                     break;
@@ -2097,7 +2098,8 @@ namespace Diagdata
             {
                 storedPosition = _TextEdit2.SelectionStart;
             }
-            openFile(mFileReader.Filename, reInit);
+            // A combined set is joined again from the file the user chose (the newest recent file).
+            openFile(mActReadMode != FileReader.ReadMode.DEFAULT ? (string)mLastOpendFiles[0] : mFileReader.Filename, reInit);
             // After a reinitialising openFile the node list is empty, so the rebuilt nodes take
             // the place of the old ones.
             mSelectedNodeList.AddRange(NodeSelectionList(nodeSelectionText));
@@ -2411,7 +2413,7 @@ namespace Diagdata
             if (selectedNode == null)
             {
                 // With nothing selected, the search starts from the first top-level node.
-                selectedNode = actTreeView.Nodes[0];
+                selectedNode = actTreeView.Nodes.Count > 0 ? actTreeView.Nodes[0] : null;
             }
             if (selectedNode == null)
             {
@@ -2427,7 +2429,7 @@ namespace Diagdata
             {
                 selectedNode = selectedNode.NextTreeNode();
             }
-            selectedNode = HelperClass.NodeOfString(actTreeView, selectedNode, mFindString, mFindCaseSensitiv, mFindWord, mFindUpwards, mFindRegularExpression);
+            selectedNode = selectedNode == null ? null : HelperClass.NodeOfString(actTreeView, selectedNode, mFindString, mFindCaseSensitiv, mFindWord, mFindUpwards, mFindRegularExpression);
             if (selectedNode != null)
             {
                 actTreeView.SelectedNode = selectedNode;
@@ -2572,6 +2574,11 @@ namespace Diagdata
             int line = currentTextEdit.GetLineFromCharIndex(startPosition);
             int firstCharIndex = currentTextEdit.GetFirstCharIndexFromLine(line);
             int charNewPosition = currentTextEdit.GetFirstCharIndexFromLine(line + 1) - 1;
+            // On the last line the next line's start is -1: the line ends at the text's end.
+            if (charNewPosition == -2)
+            {
+                charNewPosition = currentTextEdit.TextLength;
+            }
             // The bookmark takes the caret line's text without the line break. The group is found
             // by exact name; a new group is created when none matches.
             String searchString = mFileReader._sTextEdit.Substring(firstCharIndex, charNewPosition - firstCharIndex);
@@ -3066,6 +3073,12 @@ namespace Diagdata
             }
             try
             {
+                // A node that is selected already raises no AfterSelect (e.g. after a click on
+                // another node's [+]), so its text is shown here.
+                if (treeView.SelectedNode == mSelectedNodeList[mSelectedNode])
+                {
+                    selectNodeInView((IndexTreeNode)mSelectedNodeList[mSelectedNode]);
+                }
                 treeView.SelectedNode = (TreeNode)mSelectedNodeList[mSelectedNode];
             }
             catch { }

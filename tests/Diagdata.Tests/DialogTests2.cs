@@ -36,6 +36,14 @@ namespace Diagdata.Tests
             TestUtil.Call(form, "keyDown", TestUtil.Get<RichTextBox>(form, "_TextEdit"), new KeyEventArgs(keys));
         }
 
+        /// <summary>Ctrl+F with "Suchen in: Baum", answered with Suchen</summary>
+        static void FindInTree(Diagdata form, string text) => KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
+        {
+            dlg.TextBox = text;
+            TestUtil.Get<ComboBox>(dlg, "_SearchSource").SelectedIndex = 1;
+            dlg.AcceptButton.PerformClick();
+        });
+
         static Diagdata OpenForm(string dump)
         {
             var form = new Diagdata();
@@ -76,13 +84,25 @@ namespace Diagdata.Tests
             using (Diagdata form = OpenForm("basic.txt"))
             {
                 var tree = TestUtil.Get<TreeView>(form, "_TreeView1");
-                KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
-                {
-                    dlg.TextBox = "BF Status";
-                    TestUtil.Get<ComboBox>(dlg, "_SearchSource").SelectedIndex = 1;
-                    dlg.AcceptButton.PerformClick();
-                });
+                FindInTree(form, "BF Status");
                 Assert.Equal("BF Status", tree.SelectedNode?.Text);
+            }
+        }
+
+        [Fact]
+        public void F3AtTheTreesLastNodeGoesOnFromItsStartAndFindsNothingInAnEmptyTree()
+        {
+            using (Diagdata form = OpenForm("basic.txt"))
+            {
+                var tree = TestUtil.Get<TreeView>(form, "_TreeView1");
+                FindInTree(form, "Version");
+                tree.SelectedNode = TestUtil.Flatten(tree.Nodes).Last();
+
+                TestUtil.Call(form, "keyDown", tree, new KeyEventArgs(Keys.F3));
+                Assert.Same(tree.Nodes[0], tree.SelectedNode);
+                // the bookmark tree (Lesezeichen tab) is empty
+                TestUtil.Get<TabControl>(form, "_TabControl").SelectedIndex = 2;
+                TestUtil.Call(form, "keyDown", tree, new KeyEventArgs(Keys.F3));
             }
         }
 
@@ -103,6 +123,26 @@ namespace Diagdata.Tests
                 Assert.Equal("1", shown);
                 Assert.Equal(text.GetFirstCharIndexFromLine(9), text.SelectionStart);
                 Assert.StartsWith("[##BFStatus", text.Text.Substring(text.SelectionStart));
+            }
+        }
+
+        [Fact]
+        public void GoToAndFindDialogsOpenWithTheFocusInTheirInputBox()
+        {
+            using (Diagdata form = OpenForm("basic.txt"))
+            {
+                string[] focused = new string[2];
+                KeysWithDialog<GoToDialog>(form, Keys.Control | Keys.G, dlg =>
+                {
+                    focused[0] = dlg.ActiveControl?.Name;
+                    dlg.Close();
+                });
+                KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
+                {
+                    focused[1] = dlg.ActiveControl?.Name;
+                    dlg.Close();
+                });
+                Assert.Equal(new[] { "_TextBox", "_Textbox" }, focused);
             }
         }
 

@@ -272,6 +272,25 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void ReloadOfACombinedSetReadsItsChangedPartAgain()
+        {
+            string dec = Copy("tabledec02.fkt", "tabledec02.fkt");
+            string ipo = Path.Combine(Path.GetDirectoryName(dec), "tableipo02.fkt");
+            File.Copy(TestUtil.Dump("tableipo02.fkt"), ipo);
+            using (var w = new MainWindow())
+            {
+                w.Open(dec);
+                File.WriteAllText(ipo, File.ReadAllText(ipo).Replace("NC_MOVE_LIN", "NC_MOVE_CIRC"));
+
+                w.Click("ReloadFile");
+
+                Assert.Contains("NC_MOVE_CIRC", w.Text.Text);
+                // the chosen file, not the temp file it was joined into, heads the recent files
+                Assert.Equal(dec, Registry.GetValue(@"HKEY_CURRENT_USER\Software\GALVOTIX\Diagdata\Files", "1", null));
+            }
+        }
+
+        [Fact]
         public void AChangeOnDiskOffersAReloadThatReadsTheFileAgain()
         {
             string dump = Copy("basic.txt");
@@ -317,7 +336,7 @@ namespace Diagdata.Tests
         }
 
         [Fact]
-        public void CloseClearsTreesAndTextsAndSavesTheBookmarks()
+        public void CloseClearsTreesAndTextsAndSavesTheBookmarksThatExitKeeps()
         {
             string dump = Copy("passes.txt");
             using (var w = new MainWindow())
@@ -338,6 +357,10 @@ namespace Diagdata.Tests
                 Assert.Equal("", w.Get<RichTextBox>("_TextEdit2").Text);
                 Assert.False(w.Get<ToolStripItem>("_MenuReloadItem").Enabled);
                 Assert.Contains("SearchString=\"Version CNC  : V3.1.3081.00\"", File.ReadAllText(dump + ".tag"));
+                // Beenden then closes the window, whose FormClosing handler saves again: the file stays
+                TestUtil.Call(w.Form, "CreateHandle");
+                w.Click("Exit");
+                Assert.True(File.Exists(dump + ".tag"));
             }
         }
 
@@ -413,6 +436,20 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void AnEmptyFindAllReturnsWithoutAHit()
+        {
+            using (var w = new MainWindow())
+            {
+                w.Open(TestUtil.Dump("basic.txt"));
+                w.Get<ComboBox>("_FindField").Text = "";
+
+                w.Click("findOK");
+
+                Assert.Empty(w.Tree(2).Nodes);
+            }
+        }
+
+        [Fact]
         public void FindAllHonoursCaseAndWholeWordAndKeepsAHistory()
         {
             using (var w = new MainWindow())
@@ -480,6 +517,23 @@ namespace Diagdata.Tests
                 Assert.Equal(w.Text.GetFirstCharIndexFromLine(3), hmi.Position);
                 w.Text.Select(hmi.Position, hmi.SearchString.Length);
                 Assert.Equal(Color.Red.ToArgb(), w.Text.SelectionColor.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void InsertOnTheTextsLastLineAddsItsBookmark()
+        {
+            string dump = Copy("basic.txt");
+            File.WriteAllText(dump, File.ReadAllText(dump).TrimEnd());
+            using (var w = new MainWindow())
+            {
+                w.Open(dump);
+                // Ctrl+End
+                w.Text.Select(w.Text.TextLength, 0);
+
+                w.Do("keyDown", w.Text, new KeyEventArgs(Keys.Insert));
+
+                Assert.Equal(new[] { "End of protocol: 14.12.2026 10:20:31" }, Texts(w.Tree(4).Nodes[0].Nodes));
             }
         }
 
@@ -569,6 +623,26 @@ namespace Diagdata.Tests
                 Assert.Equal(axes.Select(a => "LR>Achsspez. Diagnosedaten>" + a.Text), listed);
                 Assert.Same(axes[2], tree.SelectedNode);
                 Assert.False(forward.Enabled);
+            }
+        }
+
+        [Fact]
+        public void BackAfterAClickOnABranchsPlusReturnsToTheSelectedNode()
+        {
+            using (var w = new MainWindow())
+            {
+                w.Open(TestUtil.Dump("passes.txt"));
+                TreeView tree = w.Tree(1);
+                var axis = (IndexTreeNode)TestUtil.FindPath(tree.Nodes, "LR", "Achsspez. Diagnosedaten", "Log. Achse1");
+                tree.SelectedNode = axis;
+                // a click on the [+] of another branch shows its text but leaves the selection
+                TreeNode branch = TestUtil.FindPath(tree.Nodes, "Fehlermeldungen", "Nach Funktionsgruppen");
+                TestUtil.Call(tree, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(branch, MouseButtons.Left, 1, 0, 0));
+                Assert.NotEqual(axis.Position, w.Text.SelectionStart);
+
+                w.Click("NodeSelectionBackward");
+
+                Assert.Equal(axis.Position, w.Text.SelectionStart);
             }
         }
 
