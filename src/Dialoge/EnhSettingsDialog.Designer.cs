@@ -986,6 +986,12 @@ namespace Diagdata.Dialoge
 
         private void OnTabCtrlSelectedIndexChanged(object sender, System.EventArgs e)
         {
+            List<Settings.PwToken> tmpList = tp2_MergeGridData(mSettings.PwTokens);
+            if (tmpList.Count > 0)
+            {
+                mSettings.PwTokens = tmpList;
+            }
+
             tp2_UpdateViewElements();
             tp2_UpdatePasswordTable();
         }

@@ -60,6 +60,9 @@ namespace Diagdata.Tests
                 Assert.Equal(new[] { true, true, true, false, false, false }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.Visible));
 
                 table.Rows[0]["Passwort"] = "neu";
+                // a look at another page of the shown dialog keeps the edit
+                dlg.Show();
+                TestUtil.Get<TabControl>(dlg, "_tabControl").SelectedIndex = 1;
                 Settings.PwToken token = Assert.Single(dlg.GetSettings().PwTokens);
                 Assert.Equal(2, token.channel);
                 Assert.Equal("ipo", token.fileExtension);
