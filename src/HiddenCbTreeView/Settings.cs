@@ -177,7 +177,8 @@ public class Settings : IDisposable
         // The filter is rebuilt from the source's text rather than shared. Its Filters list is
         // parsed again and so is independent of the source.
         mFunctionBlockFilter = new EnhFctBlockFilter();
-        mFunctionBlockFilter.FctBFilterString = modifiedSettings.mFunctionBlockFilter.FctBFilterString;
+        if (modifiedSettings.mFunctionBlockFilter.FctBFilterString != null)
+            mFunctionBlockFilter.FctBFilterString = modifiedSettings.mFunctionBlockFilter.FctBFilterString;
     }
 
     public bool FileEncrypted
@@ -493,6 +494,7 @@ public class Settings : IDisposable
         /// </summary>
         public void prepareFilter()
         {
+            filters.Clear();
             if (filterString == "")
                 return;
 
