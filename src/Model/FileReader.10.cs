@@ -250,7 +250,7 @@ namespace Diagdata.Model
                                 case "CHANNEL": Variable.access = VEVariable.eAccess.CHANNEL; continue;
                                 case "READ_WRITE": Variable.readWrite = VEVariable.eReadWrite.READ_WRITE; continue;
                                 case "READ_ONLY": Variable.readWrite = VEVariable.eReadWrite.READ_ONLY; continue;
-                                case "WRITE_ONLY": Variable.readWrite = VEVariable.eReadWrite.READ_ONLY; continue;
+                                case "WRITE_ONLY": Variable.readWrite = VEVariable.eReadWrite.WRITE_ONLY; continue;
                                 case "ASYNCHRON": Variable.asynchronous = true; continue;
                                 case "SYNCHRON": Variable.asynchronous = false; continue;
                                 // The size set here is the number of byte cells the variable
