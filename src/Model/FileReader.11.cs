@@ -77,7 +77,7 @@ namespace Diagdata.Model
                             // The chosen entry path is appended to the archive name with slashes
                             // turned to dots, giving a flat name beside the archive, e.g. "a.zip"
                             // plus "logs/d.txt" becomes "a.zip.logs.d.txt".
-                            filename += "." + zipArchiveEntry.FullName.ToString().Replace('/', '.');
+                            filename += "." + zipArchiveEntry.FullName.ToString().Replace('/', '.').Replace('\\', '.');
 
                             if (Path.GetExtension(node).ToUpper() == ".ZIP")
                             {
@@ -97,7 +97,7 @@ namespace Diagdata.Model
                                 // The extracted text is written next to the archive so the loaded
                                 // file can be reopened from disk; this overwrites any file of that
                                 // name.
-                                using (var sw = new StreamWriter(filename, false))
+                                using (var sw = new StreamWriter(filename, false, Encoding.GetEncoding(437)))
                                 {
                                     sw.Write(_sTextEdit);
                                 }
@@ -252,7 +252,7 @@ namespace Diagdata.Model
                     _Err.ErrorOut(ex, ref textBox);
                 }
             }
-            catch (IOException) { }
+            catch (IOException ex) { _Err.ErrorOut(ex, ref textBox); }
             catch (OutOfMemoryException)
             {
                 // The views and buffer are emptied to release the large text.

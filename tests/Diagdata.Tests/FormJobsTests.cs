@@ -173,7 +173,10 @@ namespace Diagdata.Tests
             string dir = TestUtil.TempDir();
             string zip = Path.Combine(dir, "a.zip");
             Zip(zip, "other/first.txt", TestUtil.Dump("passes.txt"));
-            Zip(zip, "logs/diag.txt", TestUtil.Dump("basic.txt"));
+            // the dump ends with an "ä" in code page 437
+            string dump = Path.Combine(dir, "diag.txt");
+            File.WriteAllBytes(dump, File.ReadAllBytes(TestUtil.Dump("basic.txt")).Concat(new byte[] { 0x84, 0x0A }).ToArray());
+            Zip(zip, "logs/diag.txt", dump);
             var listed = new List<string>();
             using (var w = new MainWindow())
             {
@@ -181,9 +184,9 @@ namespace Diagdata.Tests
 
                 Assert.Equal(new[] { "other/first.txt", "logs/diag.txt" }, listed);
                 Assert.Equal("DiagData Analyse [a.zip.logs.diag.txt -- 14.12.2026 10:20:30]", w.Form.Text);
-                Assert.Equal(File.ReadAllText(TestUtil.Dump("basic.txt")), w.Text.Text);
-                // the chosen entry is written beside the archive, and reload reads that file
-                Assert.Equal(File.ReadAllText(TestUtil.Dump("basic.txt")), File.ReadAllText(Path.Combine(dir, "a.zip.logs.diag.txt")));
+                Assert.Equal(File.ReadAllText(TestUtil.Dump("basic.txt")) + "\u00e4\n", w.Text.Text);
+                // the chosen entry is written beside the archive byte for byte, and reload reads that file
+                Assert.Equal(File.ReadAllBytes(dump), File.ReadAllBytes(Path.Combine(dir, "a.zip.logs.diag.txt")));
                 Assert.True(w.Get<ToolStripItem>("_MenuReloadItem").Enabled);
             }
         }
