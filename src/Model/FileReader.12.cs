@@ -1124,6 +1124,7 @@ namespace Diagdata.Model
                 // *** Decoder-Diagnosedaten
 
                 tmpTreeNode = newNode.addTreeNode("Decoder");
+                TreeNodeCollection decoderTree = tmpTreeNode;
 
                 treeNode = new IndexTreeNode(GetTranslatedString("Diagnosedaten"));
 
@@ -1205,6 +1206,7 @@ namespace Diagdata.Model
                 }
 
                 treeNode.Position = _sTextEdit.IndexOf(treeNode.SearchString);
+                decoderTree.Add(treeNode);
 
                 // *** Bavo-Anzeigedaten
 

@@ -82,13 +82,15 @@ namespace Diagdata.Tests
         }
 
         [Fact]
-        public void OldDumpGivesTheSpindleCommandNodes()
+        public void OldDumpGivesTheSpindleCommandNodesAndTheDecodersProgramStart()
         {
             var o = TestUtil.Open(TestUtil.Dump("passes_old.txt"));
 
             // commands and acknowledges of spindle 4, akt_satz without a block number
             Assert.Equal(new[] { "-> 1 [SPINDLE_ON]", "-> aktSatz [SPINDLE_OFF]", "<- 1 [SPINDLE_ON]" },
                 Texts(o, "Spindeln", "Funktionssaetze", "Log. Spindel4"));
+            // each channel's decoder branch ends with its program start
+            Assert.Equal(new[] { "Diagnosedaten", "Achstausch", "Trace", "Prog. Start" }, Texts(o, "Kanal1", "Decoder"));
         }
 
         [Fact]
