@@ -882,7 +882,7 @@ namespace Diagdata.Model
                 }
                 for (int axisIndex = 0; axisIndex < _iAchsen; ++axisIndex)
                 {
-                    int logAchsNr = readNumberOf("log. axis nr:", dump);
+                    int logAchsNr = readNumberOf("log. axis nr:", dump, out dump);
                     scanSuspendData(logAchsNr, dump);
                 }
             }
