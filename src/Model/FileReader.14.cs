@@ -386,9 +386,9 @@ namespace Diagdata.Model
 			Dictionary<int, AxesCollectionList> axesMap = new Dictionary<int, AxesCollectionList>();
 			Dictionary<int, IndexTreeNode> iTvMap = new Dictionary<int, IndexTreeNode>();
 			Dictionary<int, bool> jogMap = new Dictionary<int, bool>();
-			// Channel 0 gets no entry in axesMap, iTvMap or jogMap.
+			// Every channel, channel 0 included, gets an entry in axesMap, iTvMap and jogMap.
 			foreach (int ch in channels) {
-				if (0 != ch) {
+				{
 					int searchIndex = -1;
 					TagInfo tag = new TagInfo();
 					int tagEndIndex = 0;

@@ -103,6 +103,11 @@ namespace Diagdata.Tests
             var channel = Texts(TestUtil.FindPath(root.Nodes, "Kanal1"));
             Assert.Contains(channel, t => t.EndsWith("_1 SUSPEND"));
             Assert.Contains(channel, t => t.EndsWith("_1 UNSUSPEND"));
+
+            // the AXV PDU from sender "AXV" (no channel digit) is listed under channel 0
+            var channel0 = Texts(TestUtil.FindPath(root.Nodes, "Kanal0"));
+            Assert.EndsWith("_0 Achse(n) ausgeliefert: 4", channel0[0]);
+            Assert.Equal("Achsen im Kanal 0 (letzter Zustand): KEINE", channel0.Last());
         }
 
         [Fact]
