@@ -58,9 +58,9 @@ namespace Diagdata.Model
                 if (index0 < endPos)
                 {
                     // Texts containing HAND are left out. Others have the part between the first
-                    // ')' or '_' and the next one appended, so the text must contain at least one
-                    // separator or Split(...)[1] throws.
-                    if (strText.IndexOf("HAND") == -1)
+                    // ')' or '_' and the next one appended; texts without any separator add
+                    // nothing.
+                    if (strText.IndexOf("HAND") == -1 && strText.IndexOfAny(sep) != -1)
                     {
                         strText = strText.Split(sep)[1];
                         hbPDUTrace.Text = "_" + strText + " ";

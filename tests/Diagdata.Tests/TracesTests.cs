@@ -111,6 +111,16 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void ManualModePduLogListsEntryWithoutSeparator()
+        {
+            var o = TestUtil.Open(TestUtil.Dump("traces.txt"));
+
+            // "COM_CNC_MANUALMODE" has no ')' or '_' after the prefix: no text added, the next entry still listed
+            var pduLog = o.Find("Handbetrieb", "PDU Log");
+            Assert.Equal(new[] { "_1 KEY_PRESSED #3 +", "MANUAL_MODE - activated", "_1 KEY_RELEASED #3" }, Texts(pduLog).Select(t => t.Substring(t.IndexOf(']') + 1).Trim()));
+        }
+
+        [Fact]
         public void AxesUsageBeforeAnyDumpIsOpenedShowsNothing()
         {
             // the form's reader before a dump is read
