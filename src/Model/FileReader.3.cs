@@ -186,7 +186,7 @@ namespace Diagdata.Model
             }
 
             mainSubtNode = new IndexTreeNode(GetTranslatedString("Hochlauffehler"));
-            if (mainSubtNode.Position != -1)
+            if (mainSubtNode != null)
             {
                 TreeNodeCollection subNode = treeNodes.addTreeNode(mainSubtNode);
                 ShowErrorInfoOfStartup(subNode);

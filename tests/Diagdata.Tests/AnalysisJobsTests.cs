@@ -163,8 +163,10 @@ namespace Diagdata.Tests
         public void StatusListsWhatTheChannelWaitsForAndTheCauses()
         {
             Diagdata form = OpenForm("analysis.txt");
-            TreeNode channel = Assert.Single(AnalyseRoot(form, 0).Nodes.Cast<TreeNode>());
-            Assert.Equal("Kanal1", channel.Text);
+            Assert.Equal(new[] { "Hochlauffehler", "Kanal1" }, Texts(AnalyseRoot(form, 0)));
+            // the start-up list's message has a group of its own
+            Assert.EndsWith("110001  Startup axis list incomplete", Assert.Single(AnalyseRoot(form, 0).Nodes[0].Nodes.Cast<TreeNode>()).Text);
+            TreeNode channel = AnalyseRoot(form, 0).Nodes[1];
             Assert.Equal(new[] { "CHANNEL", "Decoder", "BF WRK", "BAVO", "BAHN", "BF SPINDEL1", "BF KOMMU" }, Texts(channel));
 
             // the texts are split at '/', and in a German dump a "WAIT" piece is joined back to the one
@@ -188,7 +190,7 @@ namespace Diagdata.Tests
             TestUtil.Opened o = TestUtil.Open(TestUtil.Dump("passes_old.txt"));
             var root = new TreeView().Nodes.Add("Status");
             o.Reader.AnalysePending(root.Nodes);
-            Assert.Equal(new[] { "Old diag_data format is not supported for this analysis" }, Texts(root));
+            Assert.Equal(new[] { "Hochlauffehler", "Old diag_data format is not supported for this analysis" }, Texts(root));
         }
 
         [Fact]
