@@ -870,8 +870,7 @@ namespace Diagdata.Model
             long time;
             int block_count = 0;
             bool first_time = true;
-            // plc is set outside the loop and never reset. After the first PLC reply, every later
-            // reply is also treated as PLC.
+            // plc is declared outside the loop and reset for every reply.
             bool plc = false;
             // Counts the P3 -1 PLC replies, starting at 1, separately from the request counter.
             int satzNr = 1;
@@ -887,6 +886,7 @@ namespace Diagdata.Model
                 string tmp;
                 string pSatztyp;
                 bool fast_mode = false;
+                plc = false;
 
                 int last = -1;
                 int index = findNextIndexInTagList(pattern, ref lastFoundPos, ref lastTagInfo, ref last);
