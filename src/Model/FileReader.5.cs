@@ -518,17 +518,23 @@ namespace Diagdata.Model
                                 {
                                     try
                                     {
-                                        // IDs not in the known table are dropped, which shifts the
-                                        // columns after them. Tokens that are not hex are skipped
-                                        // by the catch.
+                                        // An ID not in the known table ends the unit list, since
+                                        // its column count is unknown. Tokens that are not hex are
+                                        // skipped by the catch.
                                         int loopID = Convert.ToInt32(firstValues[j], 16);
+                                        bool knownUnit = false;
                                         for (int m = 0; m < System.Linq.Enumerable.Count(_HLIKnownUnits); m++)
                                         {
                                             if (_HLIKnownUnits[m].hliID == loopID && _HLIKnownUnits[m].hliCUType == CUtype)
                                             {
                                                 cuList.Add(_HLIKnownUnits[m]);
+                                                knownUnit = true;
                                                 break;
                                             }
+                                        }
+                                        if (!knownUnit)
+                                        {
+                                            break;
                                         }
                                     }
                                     catch
