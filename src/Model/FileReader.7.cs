@@ -537,12 +537,14 @@ namespace Diagdata.Model
 					break;
 				}
 			}
-			string[] array = new string[20]
+			string[] array = new string[22]
 			{
 				"i",
 				"Time Stamp",
 				"Satztyp",
 				"Programmzeile",
+				"BlockNumber",
+				"Satz_quelle",
 				"immediate_exec",
 				"GM-Bitleiste",
 				"Vorschub",
@@ -590,7 +592,7 @@ namespace Diagdata.Model
 				array3[3] = "";
 				array3[4] = "";
 				array3[5] = "";
-				for (int k = 4; k < array.Count(); k++)
+				for (int k = 6; k < array.Count(); k++)
 				{
 					string str = "";
 					try
@@ -601,8 +603,8 @@ namespace Diagdata.Model
 					{
 					}
 					zeilenDic.AddRowToken(num, str);
-					// Index 7 is "Fahrweg". A value of "0" greys columns 3, 5 and 6.
-					if (k == 7 && str == "0")
+					// Index 9 is "Fahrweg". A value of "0" greys columns 3, 5 and 6.
+					if (k == 9 && str == "0")
 					{
 						colorDic.Add(num, 3, new GridColor(Color.Black, Color.LightGray));
 						colorDic.Add(num, 5, new GridColor(Color.Black, Color.LightGray));

@@ -247,6 +247,21 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void SpindleFunctionBlockTableShowsEachValueUnderItsHeader()
+        {
+            using (var main = new MainForm(Copy("table.txt"), true))
+            {
+                main.OpenContextMenu("Spindeln", "Funktionssaetze", "Log. Spindel4");
+                DataGridDialog window = main.Click("_openFktBlockTableToolStripMenuItem");
+
+                Assert.Equal("Funktionsblöcke Spindel 1", window.Text);
+                Assert.Equal(new[] { "1|1500|[NC_DREHEN]|20|200" }, Rows(window, 1, 5));
+                // the "Vorschub" line of the block
+                Assert.Equal("300", Grid(window).Rows[0].Cells["Vorschub"].Value);
+            }
+        }
+
+        [Fact]
         public void ComparisonOfACombinedFktSetLinesUpTheBlocksOfEachList()
         {
             using (var main = new MainForm(Copy("tabledec02.fkt", "tableipo02.fkt"), true))
