@@ -32,6 +32,8 @@ namespace Diagdata.Model
         public FilterTreeNode(FilterTreeNode deepCopyTreeNode):base(deepCopyTreeNode.Text)
         {
             isClass                  = deepCopyTreeNode.isClass;
+            Checked                  = deepCopyTreeNode.Checked;
+            ForeColor                = deepCopyTreeNode.ForeColor;
         }
         ///<summary>
         /// implementation of clone because treeview inherits the interface IClone and 
