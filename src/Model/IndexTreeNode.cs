@@ -362,7 +362,9 @@ namespace Diagdata.Model
             ArrayList solverList = new ArrayList();
             // This node is added here and can be met again as the first step of the loop. With the
             // default rule it then appears twice in the list.
-            if(IsSolutionFor(problem))
+            if(IsSolutionFor(problem) && filterRule != FileReader.Filter.TYPE_AND_ID_EQU
+                && filterRule != FileReader.Filter.TYPE_AND_ID_EQU_ONLY_LAST
+                && filterRule != FileReader.Filter.ID_EQU_ONLY_LAST)
                 solverList.Add(this);
 
             for(TreeNode temp = this;temp != null;temp = temp.NextTreeNode())
@@ -384,8 +386,8 @@ namespace Diagdata.Model
                             break;
                         case FileReader.Filter.TYPE_AND_ID_EQU:
                             // Only nodes whose type and id both equal the given values are added.
-                            // A match from the IsSolutionFor check above is still kept without
-                            // this test.
+                            // The IsSolutionFor check above is skipped for this rule, so this
+                            // test also applies to the starting node.
                             if (node.DependencyType == nodeAttrType && node.DependencyId == nodeAttrId)
                                 solverList.Add(node);
                             break;
