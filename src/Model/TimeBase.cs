@@ -83,10 +83,10 @@ namespace Diagdata.Model
                 // A zero low word is treated as no valid time.
                 if (lowTicks == 0) { return; }
 
-                // The tick count is built as high * UInt32.MaxValue + low. With high 1 and low 5
-                // that gives 4294967300. The product is computed in uint before widening, so it
-                // wraps when high is above 1.
-                diagCncBaseTick = highTicks * UInt32.MaxValue;
+                // The tick count is built as high * 2^32 + low. With high 1 and low 5
+                // that gives 4294967301. The product is computed in long, so it
+                // does not wrap.
+                diagCncBaseTick = (long)highTicks * ((long)UInt32.MaxValue + 1);
                 diagCncBaseTick += lowTicks;
 
                 string[] cycleTime = reader.readStringBehindOfUntilEOL("CNC cycle time :", 0, 400, out tdl, ref reader._sTextEdit).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);

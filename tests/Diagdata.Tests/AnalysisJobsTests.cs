@@ -324,6 +324,15 @@ namespace Diagdata.Tests
         }
 
         [Fact]
+        public void TickTimeShowsAMessageAtItsClockTime()
+        {
+            // the clock is past 2^33 ticks: 2 * 2^32 + 1000000 ticks at the dump's date, the message 1000 ticks of 1000 us later
+            Diagdata form = OpenForm("ticks.txt", s => s.TickToTimeEnabled = true);
+            TreeNode messages = TestUtil.FindPath(TestUtil.Get<TreeView>(form, "_TreeView1").Nodes, "Messages");
+            Assert.StartsWith("[10:20:31.000]", Assert.Single(messages.Nodes.Cast<TreeNode>()).Text);
+        }
+
+        [Fact]
         public void FilterModesReadTheNextLineAListOrOneItemOfIt()
         {
             Diagdata form = OpenForm("analysis.txt", s =>
