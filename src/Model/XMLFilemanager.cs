@@ -204,11 +204,12 @@ namespace Diagdata.Model
 
                 myXMLdocument.AppendChild(pLesezeichenliste);
 
-                // Save errors are ignored, so a failed write loses the changes without notice.
+                // Save errors are reported to the user; the changes are not written.
                 myXMLdocument.Save(_sPath);
             }
-            catch (Exception )
+            catch (Exception ex)
             {
+                MessageBox.Show("Bookmarks could not be saved: " + ex.Message, "Bookmarks", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             _pData.Clear();
             _sPath = "";
