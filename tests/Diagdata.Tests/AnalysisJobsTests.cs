@@ -163,8 +163,10 @@ namespace Diagdata.Tests
         public void StatusListsWhatTheChannelWaitsForAndTheCauses()
         {
             Diagdata form = OpenForm("analysis.txt");
-            TreeNode channel = Assert.Single(AnalyseRoot(form, 0).Nodes.Cast<TreeNode>());
-            Assert.Equal("Kanal1", channel.Text);
+            Assert.Equal(new[] { "Hochlauffehler", "Kanal1" }, Texts(AnalyseRoot(form, 0)));
+            // the start-up list's message has a group of its own
+            Assert.EndsWith("110001  Startup axis list incomplete", Assert.Single(AnalyseRoot(form, 0).Nodes[0].Nodes.Cast<TreeNode>()).Text);
+            TreeNode channel = AnalyseRoot(form, 0).Nodes[1];
             Assert.Equal(new[] { "CHANNEL", "Decoder", "BF WRK", "BAVO", "BAHN", "BF SPINDEL1", "BF KOMMU" }, Texts(channel));
 
             // the texts are split at '/', and in a German dump a "WAIT" piece is joined back to the one
@@ -188,7 +190,7 @@ namespace Diagdata.Tests
             TestUtil.Opened o = TestUtil.Open(TestUtil.Dump("passes_old.txt"));
             var root = new TreeView().Nodes.Add("Status");
             o.Reader.AnalysePending(root.Nodes);
-            Assert.Equal(new[] { "Old diag_data format is not supported for this analysis" }, Texts(root));
+            Assert.Equal(new[] { "Hochlauffehler", "Old diag_data format is not supported for this analysis" }, Texts(root));
         }
 
         [Fact]
@@ -319,6 +321,15 @@ namespace Diagdata.Tests
             TreeNode block = TestUtil.Flatten(timeStamps.Nodes).Single(n => n.Text.Contains("[NC_PDU]"));
             Assert.Equal(new[] { "PDU: PDU_FLUSH_WAIT" }, Texts(block));
             Assert.True(block.IsExpanded);
+        }
+
+        [Fact]
+        public void TickTimeShowsAMessageAtItsClockTime()
+        {
+            // the clock is past 2^33 ticks: 2 * 2^32 + 1000000 ticks at the dump's date, the message 1000 ticks of 1000 us later
+            Diagdata form = OpenForm("ticks.txt", s => s.TickToTimeEnabled = true);
+            TreeNode messages = TestUtil.FindPath(TestUtil.Get<TreeView>(form, "_TreeView1").Nodes, "Messages");
+            Assert.StartsWith("[10:20:31.000]", Assert.Single(messages.Nodes.Cast<TreeNode>()).Text);
         }
 
         [Fact]

@@ -103,6 +103,21 @@ namespace Diagdata.Tests
             var channel = Texts(TestUtil.FindPath(root.Nodes, "Kanal1"));
             Assert.Contains(channel, t => t.EndsWith("_1 SUSPEND"));
             Assert.Contains(channel, t => t.EndsWith("_1 UNSUSPEND"));
+
+            // the AXV PDU from sender "AXV" (no channel digit) is listed under channel 0
+            var channel0 = Texts(TestUtil.FindPath(root.Nodes, "Kanal0"));
+            Assert.EndsWith("_0 Achse(n) ausgeliefert: 4", channel0[0]);
+            Assert.Equal("Achsen im Kanal 0 (letzter Zustand): KEINE", channel0.Last());
+        }
+
+        [Fact]
+        public void ManualModePduLogListsEntryWithoutSeparator()
+        {
+            var o = TestUtil.Open(TestUtil.Dump("traces.txt"));
+
+            // "COM_CNC_MANUALMODE" has no ')' or '_' after the prefix: no text added, the next entry still listed
+            var pduLog = o.Find("Handbetrieb", "PDU Log");
+            Assert.Equal(new[] { "_1 KEY_PRESSED #3 +", "MANUAL_MODE - activated", "_1 KEY_RELEASED #3" }, Texts(pduLog).Select(t => t.Substring(t.IndexOf(']') + 1).Trim()));
         }
 
         [Fact]
