@@ -214,7 +214,7 @@ namespace Diagdata.Model
             string startString = "";
             int lineLength = 0;
             List<RowDictionary> columnLists = new List<RowDictionary>();
-            object lanrabexToken = null;
+            object blockSortTag = null;
 
             switch (EntryType)
             {
@@ -275,7 +275,7 @@ namespace Diagdata.Model
                             {
                                 try
                                 {
-                                    lanrabexToken = int.Parse(right.Split(SEP_DoubleCross)[4]);
+                                    blockSortTag = int.Parse(right.Split(SEP_DoubleCross)[4]);
                                 }
                                 catch
                                 {
@@ -283,7 +283,7 @@ namespace Diagdata.Model
                             }
                             else
                             { // other blocks
-                                lanrabexToken = null;
+                                blockSortTag = null;
                             }
                         }
                         else if (left != "" && -1 == left.IndexOf("=")
@@ -293,7 +293,7 @@ namespace Diagdata.Model
                         {
                             RowDictObjAttributes attr = new RowDictObjAttributes()
                             {
-                                position = rr, sortTag = lanrabexToken
+                                position = rr, sortTag = blockSortTag
                             };
                             dic.AddRowToken(rowCounter, attr, left);
 
@@ -387,7 +387,7 @@ namespace Diagdata.Model
             // cell. The row array is sized row.Length * 2 - 1 to hold them.
             for (int i = 0; i < ii - 1; i++)
             {
-                Table.Columns.Add("OBJ" + i.ToString().ToString(), typeof(object));
+                Table.Columns.Add("OBJ" + i.ToString(), typeof(object));
             }
 
             for (int i = 0; i < maxZeilen; i++)
@@ -424,8 +424,6 @@ namespace Diagdata.Model
             // the merge orders rows by key alone.
             int lineLength = 46;
             List<RowDictionary> columnLists = new List<RowDictionary>();
-
-            var lanrabexToken = (object)null;
 
             TagInfo tag = new TagInfo();
 
@@ -466,7 +464,7 @@ namespace Diagdata.Model
                         {
                             RowDictObjAttributes attr = new RowDictObjAttributes()
                             {
-                                position = rr, sortTag = lanrabexToken
+                                position = rr, sortTag = null
                             };
                             dic.AddRowToken(rowCounter, attr, left);
                             dic.AddRowToken(rowCounter, right);
