@@ -15,7 +15,7 @@ namespace Diagdata.Model
 	{
 		private void writeDefaultInDataFktBlockTable(ref RowDictionary zeilenDic, ref GridColorDictionary colorDic, int gridRow, ref IPOFunctionBlock fktBlock, int fktBlockIndex, ref int lastBlockCount, ref bool lastBlockCountColored, ref long lastTimeStamp, ref bool lastTimeStampColored)
 		{
-			zeilenDic.AddRowToken(gridRow, (object)fktBlock, fktBlockIndex.ToString());
+			zeilenDic.AddRowToken(gridRow, fktBlock, fktBlockIndex.ToString());
 			zeilenDic.AddRowToken(gridRow, fktBlock.Time.ToString());
 			zeilenDic.AddRowToken(gridRow, fktBlock.Text);
 			zeilenDic.AddRowToken(gridRow, fktBlock.mBlockCount.ToString());

@@ -503,7 +503,7 @@ namespace Diagdata.Model
             {
                 IPOChannelFunctionBlock fbTemp = _IPOBahnFktBlockTrace[i];
 
-                if ((object)fbTemp.mTreeNode == selectedNode)
+                if (fbTemp.mTreeNode == selectedNode)
                 {
                     selectedChannel = fbTemp.Channel;
 
