@@ -74,7 +74,7 @@ namespace Diagdata.Model
             {
         new FileReader.BFStatus(FileReader.BFStateFlag.INO_AKTIV, FileReader.Flg.STOP, "Interpolation active", "Interpolation aktiv", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.MACRO_FIFO_LEER, FileReader.Flg.IGNORE, "Macro-FIFO empty", "Makro-FIFO leer"),
         new FileReader.BFStatus(FileReader.BFStateFlag.AX_GR_IN_POS, FileReader.Flg.IGNORE, "Axisgroup in pos.", "Achsgruppe in Pos."),
@@ -85,13 +85,13 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_PDU, FileReader.Flg.STOP, "Wait for acknowlede-PDU", "Warten auf Quittierungs-PDU"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_ERR_CONTINUE, FileReader.Flg.STOP, "Wait for ERR_CONT", "Warten auf ERR_CONT", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_NC_DATA
+          FileReader.BFStateFlag.WAIT_FOR_NC_DATA
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_DWELL_TIME, FileReader.Flg.STOP, "Dwell time", "Verweilzeit"),
         new FileReader.BFStatus(FileReader.BFStateFlag.MACRO_FIFO_VOLL, FileReader.Flg.STOP, "Macro-FIFO full", "Makro-FIFO voll"),
         new FileReader.BFStatus(FileReader.BFStateFlag.HANDBETRIEB_AKTIV, FileReader.Flg.IGNORE, "Manual mode active", "Handbetrieb aktiv", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.MSG_PROZ_AKTIV, FileReader.Flg.STOP, "Message-process active", "Messageprozess aktiv"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_BEWEG_FORTS_CLEARED, FileReader.Flg.STOP, "WAIT_BEWEG_FORTS_CLEARED active", "WAIT_BEWEG_FORTS_CLEARED gesetzt"),
@@ -102,8 +102,8 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_AX_GR_IN_POS, FileReader.Flg.STOP, "Waiting axis in position", "Warte bis Achsgruppe in Position"),
         new FileReader.BFStatus(FileReader.BFStateFlag.CHANNEL_BF_ERROR, FileReader.Flg.STOP, "Channel error", "Kanal im Fehler", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_RESET,
-          (object) FileReader.BFStateFlag.WAIT_ERR_CONTINUE
+          FileReader.BFStateFlag.WAIT_FOR_RESET,
+          FileReader.BFStateFlag.WAIT_ERR_CONTINUE
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.PROGRAMM_ENDE, FileReader.Flg.IGNORE, "Program finished", "Programm beendet"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WARTE_AUF_ACHSE_IPO, FileReader.Flg.STOP, "Wait for axis", "Warte auf Achse"),
@@ -118,20 +118,20 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_GLOBAL_PROG_TRIGGER_CLEARED, FileReader.Flg.STOP, "Wait: Clear global prg.-trigger", "Warten: Loeschen globaler Prg.-Trigger"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAITING_FOR_ALL_MICRO_BLOCKS_WRITEABLE, FileReader.Flg.STOP, "Axes output suspending, wait micro blocks not empty", "Achsausgabe Suspendierung, warten da Mikroblocks voll", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_NC_DATA
+          FileReader.BFStateFlag.WAIT_FOR_NC_DATA
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_LIFT_AXIS_IS_MOVED, FileReader.Flg.STOP, "lift axis is moved", "Lift Achse faehrt"),
         new FileReader.BFStatus(FileReader.BFStateFlag.INO_INDP_AXIS_ACTIVE, FileReader.Flg.STOP, "At least one independent axis is interpolating", "Mind. eine unabhaengige Achse wird interpoliert", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_INDP_AXIS_SYN, FileReader.Flg.STOP, "Wait for synch. independent axes", "Warten: synch. unabhaengige Achse", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_INDP_AXIS_ASYN, FileReader.Flg.STOP, "Wait for asynch. independent axes", "Warten: asynch. unabhaengige Achse", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_SPINDLE_LINK_ACTIVE, FileReader.Flg.STOP, "Wait for active link in spindles", "Warten: Link zur Spindel"),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_SUSPENDED_FOR_AXIS_PARAMETER_UPDATE, FileReader.Flg.STOP, "Axis parameter update: Interpolation was suspended", "Update Achsparameter: Keine Interpolation"),
@@ -143,7 +143,7 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_TRAFO_PTP_ACTIVE, FileReader.Flg.STOP, "PTP-trafo active", "PTP-Trafo aktiv"),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_WAIT_FILTER_IN_POS, FileReader.Flg.STOP, "Filter: target position not reached", "Filter; Zielposition nicht erreicht", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_WAIT_MAN_MODE, FileReader.Flg.STOP, "Wait: manual mode inactive", "Warten: Handbetrieb nicht aktiv"),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_WAIT_MESSAGE_ACKN, FileReader.Flg.STOP, "Wait: PDU form BF channel", "Warten: PDU von BF Channel"),
@@ -151,11 +151,11 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_LR_POS_KORR, FileReader.Flg.STOP, "Wait: correction of position", "Warten: Pos.-Korrektur durch Lageregler"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_LR_MEASURE_ABORTED, FileReader.Flg.STOP, "Wait: abortion of measurement process", "Warten: Abbruch Messprozess in Lageregler", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_MEAS_PROC_TERMINATED, FileReader.Flg.STOP, "Wait: end of active measurement process", "Warten: Ende Messprozess", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.BF_STAT_MACHINE_LOCK, FileReader.Flg.STOP, "Machine lock active", "Machinensperre aktiv"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_BEWEG_FORTS_AFTER_COLLISION, FileReader.Flg.STOP, "Collsion: wait for motion continue", "Kollision: Warten auf Bewegung fortsetzen"),
@@ -177,7 +177,7 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.CONVEYOR_SYNC_TOOK_MEAS_VALUE, FileReader.Flg.STOP, "Sync. function took meas value", "Sync. Funktion nimmt Messwert"),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_MANUAL_INCL_ACTIVE, FileReader.Flg.STOP, "IPO und Handbetrieb aktiv (G201)", "IPO und Handbetrieb aktiv (G201)", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.SLOPE_SUPPLY_PROBLEM, FileReader.Flg.STOP, "Internal FIFO empty", "Interner FIFO leer")
             };
@@ -192,11 +192,11 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.LIFT_UP_IS_ACTIVE, FileReader.Flg.STOP, "Lift-up activ", "Lift-up aktiv"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_ERR_CONTINUE, FileReader.Flg.STOP, "Wait for continue after error", "Warten auf ERR_CONT", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_RESET
+          FileReader.BFStateFlag.WAIT_FOR_RESET
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_ERR_CONTINUE, FileReader.Flg.STOP, "Wait for ERR_CONT", "Warten auf ERR_CONT_", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_RESET
+          FileReader.BFStateFlag.WAIT_FOR_RESET
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.INTERN_BUFFER_LEER, FileReader.Flg.IGNORE, "Buffer is empty", "Buffer leer"),
         new FileReader.BFStatus(FileReader.BFStateFlag.INTERN_BUFFER_VOLL, FileReader.Flg.STOP, "Buffer full", "Buffer voll"),
@@ -245,18 +245,18 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.BIT_MCM_AUTOMATIC, FileReader.Flg.STATE, "AUTOMATIC"),
         new FileReader.BFStatus(FileReader.BFStateFlag.BIT_MCM_MDI, FileReader.Flg.STATE, "MDI", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW,
-          (object) FileReader.BFStateFlag.WAIT_FOR_MESSW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW,
+          FileReader.BFStateFlag.WAIT_FOR_MESSW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.BIT_MCM_MANUAL, FileReader.Flg.STATE, "MANUAL", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW,
-          (object) FileReader.BFStateFlag.WAIT_FOR_MESSW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW,
+          FileReader.BFStateFlag.WAIT_FOR_MESSW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.BIT_MCM_REFERENCE, FileReader.Flg.STOP, "REFERENCE", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW,
-          (object) FileReader.BFStateFlag.WAIT_FOR_MESSW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW,
+          FileReader.BFStateFlag.WAIT_FOR_MESSW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.BIT_MCM_BATCH, FileReader.Flg.STOP, "BATCH"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_ERR_CONTINUE, FileReader.Flg.STOP, "Wait for ERR_CONT", "Warten auf Fortsetzen nach Fehler"),
@@ -279,7 +279,7 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.BF_GESTARTET, FileReader.Flg.IGNORE, "Started", "BF gestartet"),
         new FileReader.BFStatus(FileReader.BFStateFlag.INO_AKTIV, FileReader.Flg.IGNORE, "Interpolation active", "Interpolation aktiv", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.MACRO_FIFO_LEER, FileReader.Flg.STOP, "Macro-FIFO empty", "Makro-FIFO leer"),
         new FileReader.BFStatus(FileReader.BFStateFlag.AX_GR_IN_POS, FileReader.Flg.IGNORE, "Axisgroup in pos.", "Achsgruppe in Pos."),
@@ -295,7 +295,7 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.MACRO_FIFO_VOLL, FileReader.Flg.STOP, "Macro-FIFO full", "Makro-FIFO voll"),
         new FileReader.BFStatus(FileReader.BFStateFlag.HANDBETRIEB_AKTIV, FileReader.Flg.IGNORE, "Manual mode active", "Handbetrieb aktiv", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_BEWEG_FORTS_CLEARED, FileReader.Flg.IGNORE, "WAIT_BEWEG_FORTS_CLEARED active", "WAIT_BEWEG_FORTS_CLEARED gesetzt"),
         new FileReader.BFStatus(FileReader.BFStateFlag.WAIT_VFG_AXES, FileReader.Flg.STOP, "Missing VFG of axis", "Warte auf Vorschubfreigabe einer Achse"),
@@ -331,7 +331,7 @@ namespace Diagdata.Model
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_TRAFO_PTP_ACTIVE, FileReader.Flg.IGNORE, "IPO_STATE_TRAFO_PTP_ACTIVE"),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_WAIT_FILTER_IN_POS, FileReader.Flg.IGNORE, "IPO_STATE_WAIT_FILTER_IN_POS", new ArrayList()
         {
-          (object) FileReader.BFStateFlag.WAIT_FOR_SOLLW
+          FileReader.BFStateFlag.WAIT_FOR_SOLLW
         }),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_WAIT_MAN_MODE, FileReader.Flg.IGNORE, "IPO_STATE_WAIT_MAN_MODE"),
         new FileReader.BFStatus(FileReader.BFStateFlag.IPO_STATE_WAIT_MESSAGE_ACKN, FileReader.Flg.IGNORE, "IPO_STATE_WAIT_MESSAGE_ACKN"),

@@ -14,7 +14,7 @@ namespace Diagdata.Model
     private IndexTreeNode createColoredTimeStampNodeWithFirstMarked(TimeAndIndex trace, ref bool first_Info)
     {
       IndexTreeNode node;
-      if ((object) trace is AxisLinkInfo)
+      if (trace is AxisLinkInfo)
       {
         node = new IndexTreeNode(trace.DefaultText);
         node.ForeColor = _TreeNodeFilter[trace._GetType()].Color;
@@ -30,7 +30,7 @@ namespace Diagdata.Model
       {
         // Axis event entries take their color from mirrorType rather than their own type, so they
         // show in the color of the type they mirror.
-        AxesEvents_TimeIndex axesEvents_TimeIndex = (object) trace as AxesEvents_TimeIndex;
+        AxesEvents_TimeIndex axesEvents_TimeIndex = trace as AxesEvents_TimeIndex;
         if (axesEvents_TimeIndex != null)
         {
           node = new IndexTreeNode(axesEvents_TimeIndex.DefaultText);
@@ -71,7 +71,7 @@ namespace Diagdata.Model
       };
       // Compared by reference, so only the very object passed in is marked yellow, not an equal
       // copy.
-      if ((object) trace == (object) markedContext)
+      if (trace == markedContext)
       {
         node.BackColor = Color.Yellow;
         node.RestoreBackColor = true;
