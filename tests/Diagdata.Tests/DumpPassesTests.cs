@@ -5,7 +5,7 @@ using Xunit;
 namespace Diagdata.Tests
 {
     /// <summary>
-    /// The passes for errors, spindles, axes and retain data (issue 3), through FileReader.analyseFile.
+    /// The passes for errors, spindles, axes and retain data, through FileReader.analyseFile.
     /// </summary>
     public class DumpPassesTests
     {

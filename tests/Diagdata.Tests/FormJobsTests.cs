@@ -100,9 +100,9 @@ namespace Diagdata.Tests
     }
 
     /// <summary>
-    /// Issue 8: the jobs of the main window, through the form's own handlers: start, open (also
+    /// The jobs of the main window, through the form's own handlers: start, open (also
     /// archives, recent files, drag-drop), reload, close, expand/collapse, copy node text, find all,
-    /// bookmarks, about box, selection history, and the language switch of issue 6.
+    /// bookmarks, about box, selection history, and the language switch.
     /// </summary>
     public class FormJobsTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Diagdata.Tests
 {
     /// <summary>
-    /// Issue 7: the jobs that need this host (Mono on Linux): tree → text jump, command-line file
+    /// The jobs that need this host (Mono on Linux): tree → text jump, command-line file
     /// names, .7z archives, the compare program and the plotting program (stand-ins in stubs/).
     /// </summary>
     public class HostTests : IDisposable
@@ -121,7 +121,7 @@ namespace Diagdata.Tests
         {
             string dump = CopyDump("basic.txt", "Dumps/Basic.TXT");
             string outFile = Path.Combine(mDir, "tags.txt");
-            // Without MONO_IOMAP the file system is case-sensitive, as the issue has it.
+            // Without MONO_IOMAP the file system is case-sensitive, as on Linux.
             var psi = new ProcessStartInfo("mono", "\"" + typeof(Diagdata).Assembly.Location + "\" /TAG /tagexport \"" + outFile + "\" /Close /nodialog \"" + dump + "\"") { UseShellExecute = false };
             psi.EnvironmentVariables.Remove("MONO_IOMAP");
             using (var p = Process.Start(psi))
