@@ -1378,7 +1378,7 @@ namespace Diagdata.Model
                     ittNode = new IndexTreeNode(String.Format("[-] -> {0:d}", axisData.GetLinkInfo(logAxisNr)));
                 }
               
-                ittNode.Position = axisData.LRDisplayFileIndex; // LRHeaderFileIndex is 0xFFFF FFFF Bug, see Tracker #36987 
+                ittNode.Position = axisData.LRDisplayFileIndex; // LRHeaderFileIndex is 0xFFFF FFFF Bug
                 ittNode.selectLine = true;
                 nodecollest_2 = nodecollest_1.addTreeNode(ittNode);
 
