@@ -36,7 +36,7 @@ namespace Diagdata.Model
 
         /// <summary>
         /// Wait-state table of the decoder: one BFStatus entry (flag, wait class, English and
-        /// German text) per wait state (FileReader.2.cs).
+        /// German text) per wait state (FileReader.BFStatusTables.cs).
         /// </summary>
         private BFStatus[] _DecoderStatus;
         /// <summary>
