@@ -16,12 +16,12 @@ namespace Diagdata.Tests
     /// The settings dialog, the V.E. overview and the column template manager, each built and
     /// driven the way the main window and the table windows do, with the German (neutral) texts.
     /// </summary>
-    public class DialogTests1 : IDisposable
+    public class SettingsVEAndTemplateDialogTests : IDisposable
     {
         readonly CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
         readonly string _userStore;
 
-        public DialogTests1()
+        public SettingsVEAndTemplateDialogTests()
         {
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("de");
             // the main window's settings are written to a registry folder of the test's own

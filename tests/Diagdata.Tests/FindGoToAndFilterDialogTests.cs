@@ -12,11 +12,11 @@ namespace Diagdata.Tests
     /// The find, go-to-line and function-block filter dialogs, opened and answered the way the
     /// main window and the settings dialog do, with the German (neutral) texts.
     /// </summary>
-    public class DialogTests2 : IDisposable
+    public class FindGoToAndFilterDialogTests : IDisposable
     {
         readonly CultureInfo _uiCulture = Thread.CurrentThread.CurrentUICulture;
 
-        public DialogTests2()
+        public FindGoToAndFilterDialogTests()
         {
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("de");
         }
