@@ -77,7 +77,7 @@ namespace Diagdata.Model
                             // The chosen entry path is appended to the archive name with slashes
                             // turned to dots, giving a flat name beside the archive, e.g. "a.zip"
                             // plus "logs/d.txt" becomes "a.zip.logs.d.txt".
-                            filename += "." + zipArchiveEntry.FullName.ToString().Replace('/', '.').Replace('\\', '.');
+                            filename += "." + zipArchiveEntry.FullName.Replace('/', '.').Replace('\\', '.');
 
                             if (Path.GetExtension(node).ToUpper() == ".ZIP")
                             {
