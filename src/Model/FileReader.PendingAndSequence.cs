@@ -186,15 +186,12 @@ namespace Diagdata.Model
             }
 
             mainSubtNode = new IndexTreeNode(GetTranslatedString("Hochlauffehler"));
-            if (mainSubtNode != null)
-            {
-                TreeNodeCollection subNode = treeNodes.addTreeNode(mainSubtNode);
-                ShowErrorInfoOfStartup(subNode);
+            TreeNodeCollection subNode = treeNodes.addTreeNode(mainSubtNode);
+            ShowErrorInfoOfStartup(subNode);
 
-                if (subNode.Count > 0)
-                {
-                    mainSubtNode.ExpandAll();
-                }
+            if (subNode.Count > 0)
+            {
+                mainSubtNode.ExpandAll();
             }
 
             // The status dictionaries must be filled before any decoding; an empty dictionary
