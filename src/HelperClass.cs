@@ -63,8 +63,7 @@ namespace Diagdata
                 searchOptions |= RegexOptions.RightToLeft;
             }
 
-            // Pattern mode uses searchFor unchanged, so an invalid pattern throws
-            // ArgumentException from the Regex constructor.
+            // Pattern mode uses searchFor unchanged; an invalid pattern finds nothing.
             if (bRegExp)
             {
                 // just use the regex
@@ -81,8 +80,15 @@ namespace Diagdata
                 searchFor = "(?<![\\S])" + searchFor + "(?![\\S])";
                 patternMatch = searchFor;
             }
-            myRegex = new Regex(patternMatch,
-                       searchOptions);
+            try
+            {
+                myRegex = new Regex(patternMatch,
+                           searchOptions);
+            }
+            catch (ArgumentException)
+            {
+                return -1;
+            }
 
             Match match = myRegex.Match(searchIn,startPos);
             if (match.Success)

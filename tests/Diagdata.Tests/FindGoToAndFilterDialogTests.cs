@@ -75,6 +75,15 @@ namespace Diagdata.Tests
 
                 TestUtil.Call(form, "keyDown", text, new KeyEventArgs(Keys.F3));
                 Assert.Equal(second, text.SelectionStart);
+
+                // a text that is no regular expression finds nothing: the caret stays
+                KeysWithDialog<FindDialog>(form, Keys.Control | Keys.F, dlg =>
+                {
+                    dlg.TextBox = "(";
+                    dlg.FindRegularExpressions = true;
+                    dlg.AcceptButton.PerformClick();
+                });
+                Assert.Equal(second, text.SelectionStart);
             }
         }
 
