@@ -265,6 +265,13 @@ namespace Diagdata.Dialoge
                 return;
             }
 
+            // The column selection flags follow the grid's columns from the first row on, so a
+            // click before the last expected row finds a flag for each column.
+            if (_selectedColumns.Length != dgv.ColumnCount)
+            {
+                _selectedColumns = new bool[dgv.ColumnCount];
+            }
+
             DataGridViewRow curDgvRow = dgv.Rows[iRowCount - 1];
             switch (_dataGridTableType)
             {
@@ -589,8 +596,8 @@ namespace Diagdata.Dialoge
         /// </summary>
         void FindColumn()
         {
-            // The user's text is used as a case-insensitive regular expression. Invalid patterns
-            // throw from the Regex constructor.
+            // The user's text is used as a case-insensitive regular expression. An invalid pattern
+            // finds no column and leaves the selection as it was.
             FindDialog f = new FindDialog(new Point(this.Location.X + (this.Width / 2), this.Location.Y + (this.Height / 2))) { FindInText = true };
             if (f.ShowDialog() != DialogResult.OK)
             {
@@ -598,6 +605,14 @@ namespace Diagdata.Dialoge
             }
 
             if (f.TextBox == "")
+            {
+                return;
+            }
+            try
+            {
+                new Regex(f.TextBox, RegexOptions.IgnoreCase);
+            }
+            catch (ArgumentException)
             {
                 return;
             }
@@ -895,9 +910,8 @@ namespace Diagdata.Dialoge
         {
             FindDialog f = new FindDialog(new Point(this.Location.X + (this.Width / 2), this.Location.Y + (this.Height / 2)));
             // The current cell's text is preloaded as the search string and added to history
-            // before the dialog opens. CurrentCell must be set, and the cell value must be
-            // non-null.
-            if (!string.IsNullOrEmpty(_dataGridView.Rows[_dataGridView.CurrentCell.RowIndex]
+            // before the dialog opens, when there is a current cell; its value must be non-null.
+            if (_dataGridView.CurrentCell != null && !string.IsNullOrEmpty(_dataGridView.Rows[_dataGridView.CurrentCell.RowIndex]
                     .Cells[_dataGridView.CurrentCell.ColumnIndex].Value.ToString()))
             {
                 _main.mFindString = _dataGridView.Rows[_dataGridView.CurrentCell.RowIndex]
@@ -941,7 +955,12 @@ namespace Diagdata.Dialoge
         {
             // The search starts next to the current cell in the chosen direction. It then checks
             // headers from the next column, then headers from the far end, and finally wraps
-            // around to the start or end of the cells.
+            // around to the start or end of the cells. Without a current cell (an empty table)
+            // there is nothing to search.
+            if (_dataGridView.CurrentCell == null)
+            {
+                return;
+            }
             int iFound;
             int iRow = _dataGridView.CurrentCell.RowIndex;
             int iCell = _dataGridView.CurrentCell.ColumnIndex;

@@ -130,6 +130,29 @@ namespace Diagdata.Tests
                     () => TestUtil.Call(window, "KeyDownEvent", Grid(window), new KeyEventArgs(Keys.Control | Keys.F)));
 
                 Assert.All(Grid(window).Rows.Cast<DataGridViewRow>(), r => Assert.True(r.Cells[2].Selected));
+
+                // a text that is no regular expression finds no column and leaves the selection
+                TestUtil.Answering(f => { ((FindDialog)f).TextBox = "("; f.AcceptButton.PerformClick(); },
+                    () => TestUtil.Call(window, "KeyDownEvent", Grid(window), new KeyEventArgs(Keys.Control | Keys.F)));
+                Assert.All(Grid(window).Rows.Cast<DataGridViewRow>(), r => Assert.True(r.Cells[2].Selected));
+            }
+        }
+
+        [Fact]
+        public void SearchInAnEmptyTableOpensTheDialogAndFindsNothing()
+        {
+            using (var main = new MainForm(Copy("cycle.txt"), false))
+            {
+                main.OpenContextMenu("Kanal1", "BAHN", "Conveyor Protokoll");
+                DataGridDialog window = main.Click("_openTableToolStripMenuItem");
+                Assert.Null(Grid(window).CurrentCell);
+
+                // the search item follows the template manager and a separator
+                bool asked = false;
+                TestUtil.Answering(f => { asked = true; ((FindDialog)f).TextBox = "x"; f.AcceptButton.PerformClick(); },
+                    () => Grid(window).ContextMenuStrip.Items[2].PerformClick());
+                Assert.True(asked);
+                TestUtil.Call(window, "KeyDownEvent", Grid(window), new KeyEventArgs(Keys.F3));
             }
         }
 
